@@ -1,0 +1,13 @@
+namespace TinyMessenger
+{
+    /// <summary>
+	/// Tiny Messenger Message
+	/// </summary>
+	public interface ITinyMessage
+	{
+	    /// <summary>
+		/// Sender reference
+		/// </summary>
+		object Sender { get; }
+	}
+}

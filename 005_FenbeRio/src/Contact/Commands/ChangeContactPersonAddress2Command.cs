@@ -1,0 +1,10 @@
+using Qualeria.Domain.Commands;
+using FenbeRio.Contact.Enum;
+
+namespace FenbeRio.Contact.Commands
+{
+	public class ChangeContactPersonAddress2Command : Qualeria.Domain.Commands.Command
+	{
+		public string Address { get; set; }
+	}	
+}

@@ -1,0 +1,10 @@
+using Qualeria.Domain.Commands;
+using FenbeRio.Contact.Enum;
+
+namespace FenbeRio.Contact.Commands
+{
+	public class ChangeContactPersonMunicipalityNo1Command : Qualeria.Domain.Commands.Command
+	{
+		public string MunicipalityNo { get; set; }
+	}	
+}

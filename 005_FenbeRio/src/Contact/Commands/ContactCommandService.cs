@@ -1,0 +1,50 @@
+using FenbeRio.Contact.Model;
+using Qualeria.MobileBackend.DAL;
+
+namespace FenbeRio.Contact.Commands
+{
+    /// <summary>
+    /// Chooses between the create path and the update path for a contact that has not yet been
+    /// sent.
+    /// </summary>
+    public class ContactCommandService
+    {
+        private readonly IRepositoryService _repositoryService;
+        private readonly CreateContactCommandService _createContactCommandService;
+        private readonly UpdateContactCommandService _updateContactCommandService;
+
+        public ContactCommandService(IRepositoryService repositoryService, CreateContactCommandService createContactCommandService, UpdateContactCommandService updateContactCommandService)
+        {
+            _repositoryService = repositoryService;
+            _createContactCommandService = createContactCommandService;
+            _updateContactCommandService = updateContactCommandService;
+        }
+
+        public bool SaveContact(ContactDb contact)
+        {
+			var wasSaveOnCompanyWithSuccess = false;
+			// Contacts already marked as sent are skipped, and the method then returns false.
+			if (!contact.WasSendToCloud)
+			{
+
+				// IsUpdatableInCloud selects field-level change commands. Otherwise one full
+				// create command is sent.
+				if (contact.IsUpdatableInCloud)
+				{
+					wasSaveOnCompanyWithSuccess = _updateContactCommandService.Save(contact);
+				}
+				else
+				{
+					wasSaveOnCompanyWithSuccess = _createContactCommandService.Save(contact);
+				}
+
+				// The contact is marked as sent and stored even when the send returned false, so a
+				// failed contact will not be tried again here.
+				contact.WasSendToCloud = true;
+				_repositoryService.AddOrUpdate(contact);
+			}
+
+			return wasSaveOnCompanyWithSuccess;
+		}
+    }
+}
