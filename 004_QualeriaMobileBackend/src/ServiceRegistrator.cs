@@ -72,6 +72,8 @@ namespace Qualeria.MobileBackend
             builder.RegisterType<DummyInsightWrapper>().As<IInsightWrapper>().SingleInstance();
             builder.RegisterType<MainMenuViewModel>().As<IMainMenuViewModel>().SingleInstance();
             builder.RegisterType<UrlBuilder>().As<IUrlBuilder>();
+            builder.RegisterType<BackGroundServiceRunner>().As<IBackgroundService>().SingleInstance();
+            builder.RegisterType<LogService>().As<ILogService>().SingleInstance();
         }
 
         /// <summary>

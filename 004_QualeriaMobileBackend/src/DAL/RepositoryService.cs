@@ -2,6 +2,7 @@ using System;
 using SQLite;
 using System.Threading.Tasks;
 using System.Collections.Generic;
+using System.Linq;
 using System.Linq.Expressions;
 using Qualeria.MobileBackend.SqliteNet;
 
@@ -188,6 +189,7 @@ namespace Qualeria.MobileBackend.DAL
             TryCreateTable<PictureData>();
             TryCreateTable<PersistenceBinaryData>();
             TryCreateTable<MiscData>();
+            TryCreateTable<LogData>();
         }
 
         /// <summary>
@@ -202,11 +204,13 @@ namespace Qualeria.MobileBackend.DAL
                 Connection.DropTable<PictureData>();
                 Connection.DropTable<PersistenceBinaryData>();
                 Connection.DropTable<MiscData>();
+                Connection.DropTable<LogData>();
 
                 Connection.CreateTable<CommandData>();
                 Connection.CreateTable<PictureData>();
                 Connection.CreateTable<PersistenceBinaryData>();
                 Connection.CreateTable<MiscData>();
+                Connection.CreateTable<LogData>();
             }
         }
 

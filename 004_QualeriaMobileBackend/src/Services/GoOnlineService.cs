@@ -75,7 +75,7 @@ namespace Qualeria.MobileBackend.Services
                                                  // The result of SyncCommands is ignored, so the
                                                  // download runs even when sending commands fails.
                                                  SyncCommands();
-                                                 var result = _downloaderService.DownloadEverything(withResources: true);
+                                                 var result = _downloaderService.DownloadEverything(force: true);
 
                                                  if (result.Succeeded)
                                                  {

@@ -44,7 +44,7 @@ namespace Qualeria.MobileBackend.Services
                 {
                     return HasWifiConnection;
                 }
-                return _connectivity != ConnectivityState.NoNetwork;
+                return _connectivity != ConnectivityState.None;
             }
         }
         public bool HasWifiConnection

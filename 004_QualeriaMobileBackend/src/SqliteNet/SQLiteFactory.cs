@@ -18,7 +18,7 @@ namespace Qualeria.MobileBackend.SqliteNet
 
         public SQLiteConnectionWithLock GetConnectionWithLock(string path)
         {
-           return new SQLiteConnectionWithLock(new SQLiteConnectionString(path, true), SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
+           return new SQLiteConnectionWithLock(new SQLiteConnectionString(path, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, true));
         }
     }
 }

@@ -30,7 +30,7 @@ namespace Qualeria.MobileBackend.ViewModels
                 var currentToken = action.Invoke();
                 if (currentToken == null)
                 {
-                    return new LogonState(LogonResult.InvalidCredentials, null);
+                    return new LogonState(LogonResult.AuthenticationFailed, null);
                 }
                 return new LogonState(LogonResult.Success, null, token: currentToken);
             }
@@ -69,11 +69,11 @@ namespace Qualeria.MobileBackend.ViewModels
             }
             catch (RequiredVersionNeededException e)
             {
-                return new LogonState(LogonResult.RequiredVersionNeeded, e.Message);
+                return new LogonState(LogonResult.NotRequiredVersion, e.Message);
             }
             catch (NoValidLicenseException e)
             {
-                return new LogonState(LogonResult.NoValidLicense, e.Message);
+                return new LogonState(LogonResult.NotValidLicense, e.Message);
             }
             catch (InvalidTimestampException)
             {
@@ -83,7 +83,7 @@ namespace Qualeria.MobileBackend.ViewModels
             {
                 // This catch must stay last: C# rejects a more specific catch placed after catch
                 // (Exception).
-                return e.InnerException == null ? new LogonState(LogonResult.UnknownError, e.ToString()) : new LogonState(LogonResult.UnknownError, e.InnerException.ToString());
+                return e.InnerException == null ? new LogonState(LogonResult.CrashedAndBurned, e.ToString()) : new LogonState(LogonResult.CrashedAndBurned, e.InnerException.ToString());
             }
         }
     }

@@ -90,7 +90,7 @@ namespace Qualeria.MobileBackend.Services.Commands
                         }
                         // A failure the server will not retry is recorded and the command dropped.
                         // The loop goes on because later commands do not depend on this one.
-                        var result = _restService.PostToBackend<CommandResultV2>(_postCommandUrl, returnCommandData.SerializedCommand, longTimeout: false, errorMessageIfFailes: DefaultErrorMessages.Post); if (!result.Success && !result.ShouldRetry)
+                        var result = _restService.PostToBackend<CommandResultV2>(_postCommandUrl, returnCommandData.SerializedCommand, overrideserializer: false, errorMessage: DefaultErrorMessages.Post); if (!result.Success && !result.ShouldRetry)
                         {
                             if (result.ValidationResults.Any())
                                 exceptions.Add(new InvalidCommandException("Invalid command", result.ValidationResults.Select(c => new Qualeria.Domain.Validation.ValidationResult(c.ErrorMessage, c.MemberNames))));

@@ -120,7 +120,7 @@ namespace Qualeria.MobileBackend.Services.Identity
                         throw new LogonException(httpWebResponse.StatusDescription, ex.Status, httpWebResponse.StatusCode);
                     }
                 }
-                throw new LogonException(ex.Message, ex.Status);
+                throw new LogonException(ex.Message, ex.Status, null);
             }
         }
 

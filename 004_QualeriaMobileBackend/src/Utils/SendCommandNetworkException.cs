@@ -1,0 +1,11 @@
+using System;
+
+namespace Qualeria.MobileBackend.Utils
+{
+	public class SendCommandNetworkException : Exception
+	{
+		public SendCommandNetworkException(string message) : base(message)
+		{
+		}
+	}
+}
