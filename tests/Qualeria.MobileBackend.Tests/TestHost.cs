@@ -5,8 +5,13 @@ using System.Reflection;
 using Autofac;
 using Qualeria.MobileBackend;
 using Qualeria.MobileBackend.DAL;
+using Qualeria.MobileBackend.Model;
+using Qualeria.MobileBackend.Services;
+using Qualeria.MobileBackend.Services.Identity;
+using Qualeria.MobileBackend.Utils;
 using Qualeria.MobileBackend.Utils.Messages;
 using Qualeria.MobileBackend.Validation;
+using QualeriaBackend;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -34,6 +39,77 @@ namespace Qualeria.MobileBackend.Tests
             AutoFac.Resolve<IRepositoryService>().Initialize();
             return folder;
         }
+
+        /// <summary>
+        /// Starts the backend stand-in in process and wires 004 to it, signed in as TestLogon.User.
+        /// </summary>
+        public static BackendHost StartOnline()
+        {
+            var backend = BackendHost.Start(Path.Combine(Path.GetTempPath(), "mb-tests", Guid.NewGuid().ToString("N"), "backend"));
+            Start(builder =>
+            {
+                builder.RegisterInstance(new TestConstants(backend.BaseUri)).As<IConstants>();
+                builder.RegisterType<TestLogon>().As<ILogonService>().SingleInstance();
+                builder.RegisterInstance(new Connectivity()).As<IConnectivityService>();
+                builder.RegisterInstance(new FileSystem()).As<IFileSystemService>();
+            });
+            return backend;
+        }
+    }
+
+    public class TestConstants : ConstantsBase
+    {
+        private readonly Uri _server;
+        public TestConstants(Uri server) { _server = server; }
+        public override List<int> AcceptedLicenses => new List<int> { 1 };
+        public override Uri BackendUri => _server;
+        public override int BackendVersion => 1;
+        public override Uri IdentityApiUri => _server;
+        public override string CrashReportEmail => "";
+        public override string IdentityApiLogon => "";
+        public override string IdentityApiCurrent => "";
+        public override string VersionServiceUrl => "";
+        public override string ClientId => "fenberio-android";
+        public override string ClientSecret => "fenberio-local-secret";
+        public override string MainFolder => "";
+        public override string DatabaseName => "test.db3";
+    }
+
+    /// <summary>
+    /// The host's ILogonService (003 on a device): keeps one token, got by password through 004.
+    /// </summary>
+    public class TestLogon : ILogonService
+    {
+        public const string User = "anna", Password = "anna-pass";
+        private readonly ILogonServiceInternal _logon;
+        public Token Token;
+        public TestLogon(ILogonServiceInternal logon) { _logon = logon; }
+        public void ReLogon() => Token = _logon.Logon(User, Password);
+        public void Logout() => Token = null;
+        public string GetToken(string username = null) { if (Token == null) ReLogon(); return Token.SecurityToken; }
+    }
+
+    public class Connectivity : IConnectivityService
+    {
+        public void Refresh() { }
+        public bool IsOnline => true;
+        public ConnectivityState GetState() => ConnectivityState.WiFi;
+        public event EventHandler<ConnectivityStateChanged> ConnectivityChanged;
+    }
+
+    public class FileSystem : IFileSystemService
+    {
+        public bool Exists(string path) => File.Exists(path) || Directory.Exists(path);
+        public bool DirectoryExists(string path) => Directory.Exists(path);
+        public void CreateDirectory(string path) => Directory.CreateDirectory(path);
+        public void WriteAllBytes(string fileName, byte[] data) => File.WriteAllBytes(fileName, data);
+        public byte[] ReadAllBytes(string filename) => File.ReadAllBytes(filename);
+        public string ReadAllText(string filename) => File.ReadAllText(filename);
+        public string[] GetFilesFromDirectory(string path, string searchPattern, Services.SearchOption searchOption) => Directory.GetFiles(path, searchPattern, (System.IO.SearchOption)searchOption);
+        public string GetFileNameFromPath(string path) => Path.GetFileName(path);
+        public DateTime GetLastAccessTime(string path) => File.GetLastAccessTime(path);
+        public long GetFileSize(string path) => new FileInfo(path).Length;
+        public void Delete(string fullFilePath) => File.Delete(fullFilePath);
     }
 
     public class FolderPaths : IPathHelper

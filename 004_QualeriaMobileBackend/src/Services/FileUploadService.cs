@@ -106,10 +106,10 @@ namespace Qualeria.MobileBackend.Services
 
                         var title = string.IsNullOrWhiteSpace(pictureData.Title) ? pictureData.FileName : pictureData.Title;
 
-                        var uploadingConstantText = _localizedTextSerivce.RetriveLocalizedString("FileUploadSucceededTitle");
-                        var uploadingPattern = string.Format(_localizedTextSerivce.RetriveLocalizedString("FileUploading"), pictureData.Title);
+                        var uploadingConstantText = _localizedTextSerivce.RetriveLocalizedString("FileUploadingTitle");
+                        var uploadingPattern = _localizedTextSerivce.RetriveLocalizedString("FileUploading");
 
-                        _messageHub.PublishAsync(new NotificationProgressContinouslyMessage(this, uploadingConstantText, string.Format(uploadingPattern, title), notificationId));
+                        _messageHub.PublishAsync(new NotificationProgressContinouslyMessage(this, string.Format(uploadingPattern, title), uploadingConstantText, notificationId));
 
                         // The queue entry is deleted only after the upload call returns. A throw
                         // keeps it queued for the next run.
@@ -118,10 +118,10 @@ namespace Qualeria.MobileBackend.Services
                         DeleteImage(pictureData.Id);
 
                         var constantText = _localizedTextSerivce.RetriveLocalizedString("FileUploadSucceededTitle");
-                        var pattern = _localizedTextSerivce.RetriveLocalizedString("FileUploading");
+                        var pattern = _localizedTextSerivce.RetriveLocalizedString("FileUploadSucceeded");
 
                         _messageHub.PublishAsync(new CancelMessage(this, notificationId));
-                        _messageHub.PublishAsync(new NotificationMessage(this, string.Format(constantText, title), string.Format(pattern, pictureData.Title)));
+                        _messageHub.PublishAsync(new NotificationMessage(this, string.Format(pattern, title), constantText));
                     }
                     catch (Exception ex)
                     {
@@ -211,6 +211,7 @@ namespace Qualeria.MobileBackend.Services
                 .Build();
 
              _restService.UploadToBackend(url, bytes);
+            _commandService.EnqueueCommand(CreateCommand(ownerId, title, description, uploadFilename, fileId, savedDate, metaData));
 
             result.Id = fileId;
             result.Filename = uploadFilename;
