@@ -136,9 +136,11 @@ namespace Qualeria.MobileBackend.Tests
             {
                 var logon = (TestLogon)AutoFac.Resolve<ILogonService>();
                 logon.Token = new Token { SecurityToken = "stale" };
+                Assert.True(AutoFac.Resolve<ISyncCommandSender>().Send(new CreateContactPersonWithAllFieldsCommand { Id = Guid.NewGuid(), FirstName = "Kari" }));
+                Assert.NotEqual("stale", logon.Token.SecurityToken);
+                logon.Token = new Token { SecurityToken = "stale" };
                 var suppliers = AutoFac.Resolve<ISyncQueryService>().Get<JArray>("api/query/SupplierService/GetAllSuppliersForCompany");
                 Assert.Equal("Byggvarehuset AS", (string)suppliers.Single()["Name"]);
-                Assert.NotEqual("stale", logon.Token.SecurityToken);
             }
         }
     }

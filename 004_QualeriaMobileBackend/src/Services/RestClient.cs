@@ -171,8 +171,8 @@ namespace Qualeria.MobileBackend.Services
         }
 
         /// <summary>
-        /// On 401 it logs on again and retries once with a new, freshly signed GET. The original
-        /// method and body are lost, so a retried POST is sent as a GET.
+        /// On 401 it logs on again and retries once with a new, freshly signed request of the same
+        /// method and body.
         /// </summary>
         private string GetResponse(HttpRequestMessage requestMessage, string errorMessage)
         {
@@ -186,7 +186,10 @@ namespace Qualeria.MobileBackend.Services
 
                     // A request message cannot be sent twice by HttpClient, so a new one is
                     // needed.
-                    requestMessage = CreateRequestMessage(requestMessage.RequestUri);
+                    var retry = CreateRequestMessage(requestMessage.RequestUri);
+                    retry.Method = requestMessage.Method;
+                    retry.Content = requestMessage.Content;
+                    requestMessage = retry;
 
                     httpResponseMessage = DoHttp(requestMessage);
 
