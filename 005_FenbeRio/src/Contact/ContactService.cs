@@ -60,11 +60,15 @@ namespace FenbeRio.Contact
         }
 
         /// <summary>
-        /// Stores each mapped address of a contact. Each address gets a new key and is tied to its
-        /// owner.
+        /// Replaces the stored addresses of a contact with its mapped ones. Each address gets a new
+        /// key and is tied to its owner.
         /// </summary>
         private void SaveAddress(ContactDb contact)
         {
+            foreach (var oldAddress in _repositoryService.Load<AddressDb>(x => x.ContactId == contact.Id))
+            {
+                _repositoryService.Delete<AddressDb>(oldAddress.Id);
+            }
             foreach (var address in contact.AddressDbs)
             {
                 address.Id = Guid.NewGuid();

@@ -4,7 +4,6 @@ using FenbeRio.Contact.Commands;
 using FenbeRio.Contact.Model;
 using FenbeRio.CostLines.Commands;
 using FenbeRio.CostLines.Model;
-using FenbeRio.Customer.Model;
 using FenbeRio.DataModel.QualeriaBackend;
 using FenbeRio.Pages.Survey.Sections;
 using FenbeRio.Pages.Survey.Sections.CostLines;
@@ -38,14 +37,14 @@ namespace FenbeRio.DataModel
                 cfg.CreateMap<CreateContactPersonWithAllFieldsCommand, ContactDb>().ReverseMap();
                 cfg.CreateMap<CreateCompanyContactWithAllFieldsCommand, ContactDb>().ReverseMap();
                 
-                // AddressDbs is ignored so addresses are mapped on their own and not replaced with
-                // the contact.
+                // AddressDbs is mapped from the DTO's Addresses, through the AddressEntryDTO map
+                // below; ContactService stores them as rows of their own.
                 cfg.CreateMap<CompanyContactDTO, ContactDb>()
-                    .ForMember(dest => dest.AddressDbs,opt => opt.Ignore())
+                    .ForMember(dest => dest.AddressDbs,opt => opt.MapFrom(src => src.Addresses))
                     .ReverseMap();
                 
                 cfg.CreateMap<ContactPersonDTO, ContactDb>()
-                    .ForMember(dest => dest.AddressDbs,opt => opt.Ignore())
+                    .ForMember(dest => dest.AddressDbs,opt => opt.MapFrom(src => src.Addresses))
                     .ReverseMap();
 
                 cfg.CreateMap<Survey, SurveyViewModel>().ReverseMap();

@@ -62,6 +62,7 @@ namespace FenbeRio.DbMigrations
             _localDb.TryCreateTable<CostLines.Model.SurveyCostlineGroup>();
             _localDb.TryCreateTable<CostLines.Model.SurveyCostline>();
             _localDb.TryCreateTable<CostLines.Model.SurveyResource>();
+            _localDb.TryCreateTable<Pages.Survey.Sections.Send.SendEmailDb>();
 
             // The default row is added only when the table is empty, so running this again does
             // not duplicate it.

@@ -5,14 +5,12 @@ using Qualeria.Domain.Commands;
 using Qualeria.MobileBackend.DAL;
 using Qualeria.MobileBackend.Services;
 using Qualeria.MobileBackend.Services.Commands;
-using Qualeria.MobileBackend.Services.FileUploadService;
+using static Qualeria.MobileBackend.Services.FileUploadService;
 using Qualeria.MobileBackend.Services.Identity;
-using Qualeria.MobileBackend.Services.QueueService;
 using Qualeria.MobileBackend.Utils;
 using FenbeRio.Contact;
 using FenbeRio.Contact.Commands;
 using FenbeRio.CostLines.Model;
-using FenbeRio.Data;
 using FenbeRio.DataModel;
 using FenbeRio.DataModel.QualeriaBackend;
 using FenbeRio.Helpers;
@@ -76,7 +74,7 @@ namespace FenbeRio.Services
 			var template = _repositoryService.Get<Template>(x => x.SurveyId == survey.Id);
 
 			var surveyContacts = _repositoryService.Load<Inspection>(x => x.SurveyId == survey.Id);
-			var surveyContactInfo = AutoMapper.Mapper.Map<List<Inspection>, List<SurveyContactInfo>>(surveyContacts, new List<SurveyContactInfo>());
+			var surveyContactInfo = Mapper.Map<List<Inspection>, List<SurveyContactInfo>>(surveyContacts, new List<SurveyContactInfo>());
 
 			var costlineGroups = _repositoryService.Load<SurveyCostlineGroup>(x => x.SurveyId == survey.Id);
 
@@ -103,7 +101,7 @@ namespace FenbeRio.Services
 			}
 
 			var loggedOnUser = _loggedOnUser.GetLastLoggedOnUser();
-			var command = new Command();
+			var command = new Qualeria.Domain.Commands.Command();
 			var noteText = survey.NoteText;
 			// Line breaks become <br/> for the HTML document. Null or whitespace-only notes are
 			// passed on unchanged.
@@ -188,7 +186,7 @@ namespace FenbeRio.Services
 			var template = _repositoryService.Get<Template>(x => x.SurveyId == survey.Id);
 
 			var surveyContacts = _repositoryService.Load<Inspection>(x => x.SurveyId == survey.Id);
-			var surveyContactInfo = AutoMapper.Mapper.Map<List<Inspection>, List<SurveyContactInfo>>(surveyContacts, new List<SurveyContactInfo>());
+			var surveyContactInfo = Mapper.Map<List<Inspection>, List<SurveyContactInfo>>(surveyContacts, new List<SurveyContactInfo>());
 
 			var costlineGroups = _repositoryService.Load<SurveyCostlineGroup>(x => x.SurveyId == survey.Id);
 
@@ -254,7 +252,7 @@ namespace FenbeRio.Services
 			{
 				Id = offerId,
 				OfferId = offerId,
-				SendDateUtc = DateTime.Now,
+				SendDateUtc = DateTime.UtcNow,
                 IsSentByPrint = true,
 				FileName = fileNameId.ToString() + ".pdf",
 			    Description = description

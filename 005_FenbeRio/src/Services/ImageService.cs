@@ -74,10 +74,6 @@ namespace FenbeRio.Services
         {
             try
             {
-                // UnlockPixels sits in the finally block, so the pixels are unlocked even if the
-                // path lookup, folder creation or write throws.
-                bitmap.LockPixels();
-
                 var filePath = _imageFileService.CombinePath(imageName.ToString(), imageFileType);
 
                 // retrieve the file
@@ -113,7 +109,6 @@ namespace FenbeRio.Services
             }
             finally              
             {
-                bitmap.UnlockPixels();
             }
             
         }

@@ -36,6 +36,8 @@ namespace FenbeRio.Contact.Commands
 				else
 				{
 					wasSaveOnCompanyWithSuccess = _createContactCommandService.Save(contact);
+					// Once created in the cloud, later changes are sent as updates.
+					contact.IsUpdatableInCloud = wasSaveOnCompanyWithSuccess;
 				}
 
 				// The contact is marked as sent and stored even when the send returned false, so a

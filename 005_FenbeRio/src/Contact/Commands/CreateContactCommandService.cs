@@ -1,6 +1,6 @@
 using FenbeRio.Contact.Model;
 using FenbeRio.Contact.Enum;
-using FenbeRio.DataModel.AutomapperConfiguration;
+using static FenbeRio.DataModel.AutomapperConfiguration;
 using Qualeria.Domain.Commands;
 using Qualeria.MobileBackend.DAL;
 using Qualeria.MobileBackend.Services.Commands;
@@ -25,19 +25,19 @@ namespace FenbeRio.Contact.Commands
 		{
 			// Only the post address is loaded. Both the post and billing mappers fill their fields
 			// from this one row.
-			var address = _repositoryService.Get<AddressDb>(x => x.ContactId == contact.Id && x.AddressType == (int)AddressType.Postaddress);
+			var address = _repositoryService.Get<AddressDb>(x => x.ContactId == contact.Id && x.AddressType == AddressType.PostAddress);
 
 			Command command;
 			switch (contact.ContactType)
 			{
 				case ContactType.Person:
-					command = AutoMapper.Mapper.Map<ContactDb, CreateContactPersonWithAllFieldsCommand>(contact);
+					command = Mapper.Map<ContactDb, CreateContactPersonWithAllFieldsCommand>(contact);
 					PostAddressMapper.Map(address, (CreateContactPersonWithAllFieldsCommand)command);
 					BillingAddressMapper.Map(address, (CreateContactPersonWithAllFieldsCommand)command);
 					((CreateContactPersonWithAllFieldsCommand)command).ContactNumber = -1;
 					break;
 				case ContactType.Company:
-					command = AutoMapper.Mapper.Map<ContactDb, CreateCompanyContactWithAllFieldsCommand>(contact);
+					command = Mapper.Map<ContactDb, CreateCompanyContactWithAllFieldsCommand>(contact);
 					PostAddressMapper.Map(address, (CreateCompanyContactWithAllFieldsCommand)command);
 					BillingAddressMapper.Map(address, (CreateCompanyContactWithAllFieldsCommand)command);
 					break;

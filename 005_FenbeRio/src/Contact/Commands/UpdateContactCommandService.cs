@@ -59,7 +59,7 @@ namespace FenbeRio.Contact.Commands
 
             addressSuffix = "1";
 			// Only the post address row is read. The same values are then sent to slots 1 and 4.
-			AddressDb address = _repositoryService.Get<AddressDb>(x => x.ContactId == contact.Id && x.AddressType == (int)AddressType.Postaddress);
+			AddressDb address = _repositoryService.Get<AddressDb>(x => x.ContactId == contact.Id && x.AddressType == AddressType.PostAddress);
 			commands.Add(commandPreparer.CreateCommand("Address", address.Address, "", addressSuffix));
 			commands.Add(commandPreparer.CreateCommand("BuildingNo", address.BuildingNo, "", addressSuffix));
             commands.Add(commandPreparer.CreateCommand("ZipCode", address.ZipCode, "", addressSuffix));

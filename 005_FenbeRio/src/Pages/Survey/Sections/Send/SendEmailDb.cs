@@ -14,7 +14,7 @@ namespace FenbeRio.Pages.Survey.Sections.Send
         /// Primary key.
         /// </summary>
         [PrimaryKey]
-        public Guid Id { get; set; }
+        public Guid Id { get; set; } = Guid.NewGuid();
 
         /// <summary>
         /// Offer foreign key.

@@ -1,0 +1,11 @@
+namespace FenbeRio.CostLines.Model
+{
+    /// <summary>
+    /// Stored in SurveyResource.ResourceType as a number.
+    /// </summary>
+    public enum ResourceType
+    {
+        Calculated,
+        Labor
+    }
+}

@@ -1,0 +1,6 @@
+namespace FenbeRio.CostLines.Query
+{
+    public class FakeCostLineGroupRegisterService : ICostLineGroupRegisterService
+    {
+    }
+}

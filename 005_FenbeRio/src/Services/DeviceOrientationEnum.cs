@@ -1,0 +1,8 @@
+namespace FenbeRio.Services
+{
+    public enum DeviceOrientationEnum
+    {
+        Landscape,
+        Portrait
+    }
+}

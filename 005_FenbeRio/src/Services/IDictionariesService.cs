@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using FenbeRio.DataModel;
+
+namespace FenbeRio.Services
+{
+    public interface IDictionariesService
+    {
+        List<Country> GetCountries();
+    }
+}

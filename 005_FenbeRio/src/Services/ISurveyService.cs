@@ -1,0 +1,9 @@
+using System;
+
+namespace FenbeRio.Services
+{
+    public interface ISurveyService
+    {
+        Guid CreateSurvey();
+    }
+}
