@@ -1,23 +1,13 @@
 using System;
 
-using Qualeria.Mobile.QualeriaTilbud.Application.ViewModels;
-
 using Xamarin.Forms;
-using Qualeria.Mobile.QualeriaTilbud.Application.Models;
 using Xamarin.Forms.Xaml;
-using FenbeRio.Utilities;
 using FenbeRio.Pages.Survey.Sections.Survey;
 using FenbeRio.Helpers;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
-using FenbeRio.Messages;
-using FenbeRio.Common;
 using FenbeRio.Controls;
 using FenbeRio.Localization;
-using FenbeRio.ViewModels.Survey.Sections.Survey;
-using FenbeRio.Models;
-using Qualeria.Mobile.QualeriaTilbud.Application.Services;
-using FenbeRio.TilbudSkabsskema;
 using FenbeRio.Pages.Common;
 
 namespace FenbeRio.Pages.Survey.Sections.Survey
