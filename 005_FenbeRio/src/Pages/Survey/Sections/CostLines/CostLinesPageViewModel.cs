@@ -91,10 +91,13 @@ namespace FenbeRio.Pages.Survey.Sections.CostLines
 
         public void Delete(CostLineViewModel toDelete)
         {
-            // The line leaves the list here, but GroupTotal is not recalculated, so it keeps the
-            // deleted line's share until the next recalculation.
             CostLines.Remove(toDelete);
             RepositoryService.Delete<SurveyCostline>(toDelete.Id);
+            foreach (var resource in RepositoryService.Load<SurveyResource>(x => x.CostlineId == toDelete.Id))
+            {
+                RepositoryService.Delete<SurveyResource>(resource.Id);
+            }
+            RecalculateGroupTotal();
         }
 
         private void RecalculateGroupTotal()
