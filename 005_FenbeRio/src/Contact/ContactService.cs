@@ -37,6 +37,8 @@ namespace FenbeRio.Contact
             foreach (var contact in contacts.ContactPersons)
             {
                 var contactDb = Mapper.Map<ContactPersonDTO, ContactDb>(contact);
+                // A contact edited here and not yet sent keeps the local edit.
+                if (_repositoryService.Get<ContactDb>(x => x.Id == contactDb.Id)?.WasSendToCloud == false) continue;
                 contactDb.WasSendToCloud = true;
                 contactDb.IsUpdatableInCloud = true;
                 _repositoryService.AddOrUpdate(contactDb);
@@ -48,6 +50,7 @@ namespace FenbeRio.Contact
             foreach (var contact in contacts.CompanyContacts)
             {
                 var contactDb = Mapper.Map<CompanyContactDTO, ContactDb>(contact);
+                if (_repositoryService.Get<ContactDb>(x => x.Id == contactDb.Id)?.WasSendToCloud == false) continue;
                 // CompanyContactDTO has no contact type, so it is set here for GetName to pick the
                 // company branch.
                 contactDb.ContactType = ContactType.Company;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using Autofac;
-using FenbeRio.Classes.Resx;
 using FenbeRio.Contact;
 using FenbeRio.Contact.Enum;
 using FenbeRio.DataModel;
@@ -37,7 +36,6 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
         private bool isCompany;
         private bool hasNoContactAttached;
         private bool isChanged;
-        private bool _isUpdatableInCloud;
         private readonly IRepositoryService _repositoryService;
         private global::FenbeRio.DataModel.Survey currentSurvey;
         public string Name
@@ -329,7 +327,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
                     // Either a street or a municipality is enough. Street and number are joined
                     // with a space, e.g. "Storgata" and "12" give "Storgata 12".
                     if (!string.IsNullOrWhiteSpace(Address) || !string.IsNullOrWhiteSpace(Municipality))
-                        CrossExternalMaps.Current.NavigateTo("", Address + " " + BuildingNo, Municipality, "", ZipCode, ZipCity, Country, NavigationType.Address);
+                        CrossExternalMaps.Current.NavigateTo("", Address + " " + BuildingNo, ZipCity, Municipality, ZipCode, Country, "", NavigationType.Address);
 
                     break;
 
@@ -377,8 +375,6 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
                     // Clears the change flag set by the setters above, so a loaded contact is not
                     // saved back as an edit.
                     IsChanged = false;
-                    // Kept so SaveContact writes the same value back.
-                    _isUpdatableInCloud = contact.IsUpdatableInCloud;
                 }
             }
         }
@@ -463,7 +459,8 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             contact.Mobile = MobilePhone;
             // Flags the contact as not yet sent to the cloud after every local save.
             contact.WasSendToCloud = false;
-            contact.IsUpdatableInCloud = _isUpdatableInCloud;
+            // Read from the stored row, which the upload updates; a new contact has none.
+            contact.IsUpdatableInCloud = _repositoryService.Get<ContactDb>(x => x.Id == contact.Id)?.IsUpdatableInCloud ?? false;
             _repositoryService.AddOrUpdate(contact);
             // Reuses the contact's existing post address, so repeated saves do not add more post
             // addresses.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Qualeria.Domain.Command;
 using Qualeria.MobileBackend;
 using Qualeria.MobileBackend.Model;
 using Qualeria.MobileBackend.Services.Identity;
@@ -138,8 +137,7 @@ namespace FenbeRio.Pages.Survey.Sections.Send
 
         public void LoadData()
         {
-            // This guards against re-entry, but it is not thread-safe. UploadToCloud calls
-            // LoadData from a worker thread while the UI may be calling it too.
+            // This guards against re-entry, but it is not thread-safe.
             if (IsBusy)
             {
                 return;
@@ -249,8 +247,8 @@ namespace FenbeRio.Pages.Survey.Sections.Send
 					if (e.Message == "novalidcreds")
 					{
 						errorDuringUpload = true;
-						throw e;
 					}
+					throw e;
 				}
 			});
 		}
@@ -260,9 +258,10 @@ namespace FenbeRio.Pages.Survey.Sections.Send
 			return Task.Run(() =>
 			{
 
-				// This reloads from the repository, which overwrites unsaved edits to Email and
-				// MailBody with stored or derived values.
-				LoadData();
+				// The survey and its customer are read again, so a customer chosen after this page
+				// was opened is seen; the mail fields stay as typed.
+				CurrentSurvey = RepositoryService.Get<DataModel.Survey>(x => x.Id == _surveyId);
+				CurrentSurvey.Contact = RepositoryService.Get<ContactDb>(x => x.Id == CurrentSurvey.ContactId);
 
 				if (CurrentSurvey.Contact == null)
 				{
@@ -302,8 +301,8 @@ namespace FenbeRio.Pages.Survey.Sections.Send
 					if (e.Message == "novalidcreds")
 					{
 						errorDuringUpload = true;
-						throw e;
 					}
+					throw e;
 				}
 
 			});
