@@ -41,7 +41,7 @@ namespace FenbeRio.Controls
         {
             var picker = (BindablePicker)bindable;
             var item = picker.ItemsSource?.OfType<BindablePickerViewModel>().FirstOrDefault(x => Equals(x.Id, newValue));
-            if (item != null && !Equals(picker.SelectedItem, item))
+            if (item != null && !Equals((picker.SelectedItem as BindablePickerViewModel)?.Id, newValue))
             {
                 picker.SelectedItem = item;
             }
