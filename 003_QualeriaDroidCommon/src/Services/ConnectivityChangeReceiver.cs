@@ -36,7 +36,7 @@ namespace Qualeria.DroidCommon.Services
             {
                 var connectivityManager = (ConnectivityManager)Application.Context.GetSystemService("connectivity");
                 var state = GetConnectivityState(connectivityManager);
-                return state != ConnectivityState.OFFLINE;
+                return state != ConnectivityState.None;
             }
         }
 
@@ -65,18 +65,18 @@ namespace Qualeria.DroidCommon.Services
         ConnectivityState GetConnectivityState(ConnectivityManager connectivityManager)
         {
             // States are checked in order: Wi-Fi, then mobile. Other connected types, such as
-            // Ethernet, stay OFFLINE.
-            var state = ConnectivityState.OFFLINE;
+            // Ethernet, stay None.
+            var state = ConnectivityState.None;
 
             if (IsDeviceOnline(connectivityManager))
             {
                 if (IsDeviceConnectedWithWifi(connectivityManager))
                 {
-                    state = ConnectivityState.CONNECTED_WIFI;
+                    state = ConnectivityState.WiFi;
                 }
                 else if (IsDeviceConnectedWithMobile(connectivityManager))
                 {
-                    state = ConnectivityState.CONNECTED_MOBILE_NETWORK;
+                    state = ConnectivityState.Mobile;
                 }
             }
 

@@ -95,6 +95,16 @@ namespace Qualeria.DroidCommon.Views
             }
         }
         
+        /// <summary>
+        /// Continues a running task with a progress dialog shown until it is done.
+        /// </summary>
+        /// <param name="tag">The tag.</param>
+        /// <param name="callback">The callback.</param>
+        public bool ContinueRunningTaskWithProgressDialog(string tag, Action<object> callback)
+        {
+            var progressDialog = UiHelper.CreateProgressDialog(this, Resource.String.working);
+            return _taskRunner.AttachIfRunning(tag, this, callback, () => progressDialog.Show(), () => progressDialog.Dismiss());
+        }
 
 		/// <inheritdoc />
 		protected override void OnCreate(Bundle savedInstanceState)

@@ -22,10 +22,6 @@ using Android.Views.Animations;
 using Android.Widget;
 using Autofac;
 using CMS.Cross.ViewModels;
-using CMS.Cross.ViewModels.ProjectTypes;
-using CMS.Objects.Response.MyServiceTime;
-using CMS.Objects.ServiceTimeDurations;
-using Qualeria.DroidCommon.FileSynchronization;
 using Qualeria.DroidCommon.Services;
 using Qualeria.DroidCommon.Utils;
 using Qualeria.MobileBackend;
@@ -33,11 +29,7 @@ using Qualeria.MobileBackend.Commands;
 using Qualeria.MobileBackend.DAL;
 using Qualeria.MobileBackend.Model;
 using Qualeria.MobileBackend.Services;
-using Qualeria.MobileBackend.Services.DownloadAndSynch;
-using Qualeria.MobileBackend.Services.FileDownloading;
 using Qualeria.MobileBackend.Services.Identity;
-using Qualeria.MobileBackend.Services.MobileServices.Commands;
-using Qualeria.MobileBackend.TypeResolving;
 using Qualeria.MobileBackend.ViewModels;
 
 namespace Qualeria.DroidCommon.Views
@@ -331,7 +323,7 @@ namespace Qualeria.DroidCommon.Views
             }
 
             if (_mainMenuViewModel.CurrentOnlineState ==
-                Qualeria.MobileBackend.ViewModels.OnlineState.OfflinePending)
+                Qualeria.MobileBackend.ViewModels.OnlineState.OfflineWithValidConnection)
             {
                 _onlineIcon.SetImageResource(Resource.Drawable.ic_offline_with_online);
             }
