@@ -382,10 +382,20 @@ namespace Android.Support.V7.Widget
     {
         Adapter _adapter;
         LayoutManager _layout;
+        readonly List<ItemDecoration> _decorations = new List<ItemDecoration>();
 
         public RecyclerView(Context context) : base(context) { }
 
         public Adapter GetAdapter() => _adapter;
+        public void AddItemDecoration(ItemDecoration decor) { _decorations.Add(decor); Invalidate(); }
+
+        /// <summary>The rows, then each item decoration over them.</summary>
+        public override void Draw(Android.Graphics.Canvas canvas)
+        {
+            base.Draw(canvas);
+            foreach (var decoration in _decorations) decoration.OnDrawOver(canvas, this, new State());
+        }
+
         public void SetAdapter(Adapter adapter)
         {
             if (_adapter != null) _adapter.Owner = null;

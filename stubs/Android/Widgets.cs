@@ -239,6 +239,15 @@ namespace Android.Widget
         protected abstract FilterResults PerformFiltering(Java.Lang.ICharSequence constraint);
         protected abstract void PublishResults(Java.Lang.ICharSequence constraint, FilterResults results);
 
+        /// <summary>Filters on a worker thread, then publishes the results on the UI thread (Android's filter()).</summary>
+        public void InvokeFilter(Java.Lang.ICharSequence constraint)
+        {
+            var work = System.Threading.Tasks.Task.Run(() => PerformFiltering(constraint));
+            OS.Looper.MainLooper.PostWhenDone(work, () => PublishResults(constraint, work.Result));
+        }
+
+        public void InvokeFilter(string constraint) => InvokeFilter(constraint == null ? null : new Java.Lang.String(constraint));
+
         public class FilterResults : Java.Lang.Object
         {
             public Java.Lang.Object Values;
