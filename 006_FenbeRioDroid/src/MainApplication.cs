@@ -61,14 +61,19 @@ namespace FenbeRio.Droid
 
             // The container is used only after the configuration calls above, so every
             // registration must come before them.
-            AutoFac.Container.Resolve<ITinyMessengerHub>().Subscribe<LogoutMessage>(result =>
+            ServiceRegistrator.AddLocalizedTexts();
+            DroidCommonServiceRegistrator.AddLocalizedTexts();
+            // A logout, or a sign-in the backend no longer accepts, opens the log-in screen.
+            Action openLoggedOut = () =>
             {
                 var intent = new Android.Content.Intent(this, typeof(Qualeria.DroidCommon.Views.LoggedOutActivity));
                 // NewTask is needed when starting from the application context, and ClearTask
                 // drops the existing back stack, so Back cannot return to earlier screens.
                 intent.SetFlags(Android.Content.ActivityFlags.NewTask | Android.Content.ActivityFlags.ClearTask);
                 StartActivity(intent);
-            });
+            };
+            AutoFac.Container.Resolve<ITinyMessengerHub>().Subscribe<LogoutMessage>(result => openLoggedOut());
+            AutoFac.Container.Resolve<ITinyMessengerHub>().Subscribe<ReLogonNeededMessage>(result => openLoggedOut());
 
             Iconize.With(new FontAwesomeModule());
         }
@@ -84,7 +89,7 @@ namespace FenbeRio.Droid
             {
                 _raygunService = AutoFac.Container.Resolve<IInsightWrapper>();
             }
-            _raygunService.Log(Severity.Fatal, e.Exception);
+            _raygunService.Log(Severity.Critical, e.Exception);
         }
 
         public override void OnTerminate()

@@ -5,8 +5,91 @@ namespace FenbeRio.Droid
 	public partial class Resource
 	{
 
+		// Hand-written to match Resources/ (the Android build would generate it). An id that the library's Resource
+		// (Qualeria.DroidCommon) also names has the same value here; the app's own follow the library's in each range.
+		public partial class Drawable
+		{
+			public const int notification_icon = 0x7f02000c;
+			public const int notification_icon_error = 0x7f02000d;
+		}
+
+		public partial class Id
+		{
+			public const int ProgressBar = 0x7f0a0027;
+		}
+
+		public partial class String
+		{
+			public const int app_name = 0x7f0c0021;
+			public const int app_data_scheme = 0x7f0c0022;
+		}
+
+		public partial class Style
+		{
+			public const int LoadingSplashTheme = 0x7f0e0001;
+		}
+
 		public partial class Styleable
 		{
+			public static int[] ActionBar;
+			public static int[] ActionBarLayout;
+			public static int[] ActionMenuItemView;
+			public static int[] ActionMode;
+			public static int[] ActivityChooserView;
+			public static int[] AlertDialog;
+			public static int[] AppBarLayout;
+			public static int[] AppBarLayoutStates;
+			public static int[] AppBarLayout_Layout;
+			public static int[] AppCompatImageView;
+			public static int[] AppCompatSeekBar;
+			public static int[] AppCompatTextHelper;
+			public static int[] AppCompatTextView;
+			public static int[] AppCompatTheme;
+			public static int[] BottomNavigationView;
+			public static int[] BottomSheetBehavior_Layout;
+			public static int[] ButtonBarLayout;
+			public static int[] CardView;
+			public static int[] CollapsingToolbarLayout;
+			public static int[] CollapsingToolbarLayout_Layout;
+			public static int[] ColorStateListItem;
+			public static int[] CompoundButton;
+			public static int[] CoordinatorLayout;
+			public static int[] CoordinatorLayout_Layout;
+			public static int[] DesignTheme;
+			public static int[] DrawerArrowToggle;
+			public static int[] FloatingActionButton;
+			public static int[] FloatingActionButton_Behavior_Layout;
+			public static int[] FontFamily;
+			public static int[] FontFamilyFont;
+			public static int[] ForegroundLinearLayout;
+			public static int[] LinearLayoutCompat;
+			public static int[] LinearLayoutCompat_Layout;
+			public static int[] ListPopupWindow;
+			public static int[] MediaRouteButton;
+			public static int[] MenuGroup;
+			public static int[] MenuItem;
+			public static int[] MenuView;
+			public static int[] NavigationView;
+			public static int[] PercentLayout_Layout;
+			public static int[] PopupWindow;
+			public static int[] PopupWindowBackgroundState;
+			public static int[] RecycleListView;
+			public static int[] RecyclerView;
+			public static int[] ScrimInsetsFrameLayout;
+			public static int[] ScrollingViewBehavior_Layout;
+			public static int[] SearchView;
+			public static int[] SnackbarLayout;
+			public static int[] Spinner;
+			public static int[] SwitchCompat;
+			public static int[] TabItem;
+			public static int[] TabLayout;
+			public static int[] TextAppearance;
+			public static int[] TextInputLayout;
+			public static int[] Toolbar;
+			public static int[] View;
+			public static int[] ViewBackgroundHelper;
+			public static int[] ViewStubCompat;
+
 
 			static Styleable()
 			{

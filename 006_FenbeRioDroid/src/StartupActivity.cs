@@ -11,7 +11,7 @@ using Qualeria.DroidCommon.Views;
 
 namespace FenbeRio.Droid
 {
-    [Activity(ScreenOrientation = ScreenOrientation.Portrait, NoHistory = false, Theme = "@style/LoadingSplashTheme")]
+    [Activity(MainLauncher = true, ScreenOrientation = ScreenOrientation.Portrait, NoHistory = false, Theme = "@style/LoadingSplashTheme")]
     [IntentFilter(new[] { Android.Content.Intent.ActionView }, DataScheme = "@string/app_data_scheme", DataHost = "startup", Categories = new[] { Android.Content.Intent.CategoryDefault })]
     public class StartupActivity : NavigationDrawerActivity
     {

@@ -143,6 +143,7 @@ namespace Android.App
         protected internal virtual void OnDestroy() { }
         protected internal virtual void OnSaveInstanceState(Bundle outState) { }
         protected internal virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
+        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults) { }
         public virtual void OnBackPressed() => Finish();
         public virtual void OnConfigurationChanged(Configuration newConfig) { }
         public virtual bool OnCreateOptionsMenu(IMenu menu) => true;

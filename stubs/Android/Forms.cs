@@ -1,7 +1,9 @@
-// Stand-in for Xamarin.Forms.Platform.Android: Forms.Init / Forms.Context, FormsAppCompatActivity.LoadApplication
+// Stand-in for Xamarin.Forms.Platform.Android: Forms.Init / Forms.Context, FormsAppCompatActivity.LoadApplication, native
+// embedding (Page.CreateSupportFragment)
 // and the platform services Xamarin.Forms needs (main-thread calls on the device's UI thread, timers, named sizes,
 // opening URIs), with DisplayAlert and DisplayActionSheet shown as the device's alert dialogs.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -186,7 +188,7 @@ namespace Xamarin.Forms.Platform.Android
             };
         }
 
-        static void Enable(Element element)
+        internal static void Enable(Element element)
         {
             if (element == null) return;
             if (element is VisualElement visual) visual.IsPlatformEnabled = true;
@@ -226,6 +228,93 @@ namespace Xamarin.Forms.Platform.Android
             }
             if (_application?.MainPage?.SendBackButtonPressed() == true) return;
             base.OnBackPressed();
+        }
+    }
+
+    public static class PageExtensions
+    {
+        /// <summary>Native embedding: a support fragment that shows the page in an activity's view.</summary>
+        public static global::Android.Support.V4.App.Fragment CreateSupportFragment(this Page page, global::Android.Content.Context context)
+            => new FormsPageFragment(page);
+    }
+
+    /// <summary>
+    /// An embedded Forms page. As with LoadApplication there is no renderer: the page and what is added to it are
+    /// marked platform enabled. While the fragment is resumed, the pages on screen (the page, a flyout page's flyout
+    /// and detail, a navigation page's current page) get Appearing, and Disappearing when they leave the screen; the
+    /// page's app gets its start when the fragment first starts.
+    /// </summary>
+    public class FormsPageFragment : global::Android.Support.V4.App.Fragment
+    {
+        List<Page> _shown = new List<Page>();
+        bool _started, _resumed, _updatePosted;
+
+        internal FormsPageFragment(Page page)
+        {
+            Page = page ?? throw new ArgumentNullException(nameof(page));
+            FormsAppCompatActivity.Enable(page);
+            page.DescendantAdded += (s, e) =>
+            {
+                FormsAppCompatActivity.Enable(e.Element);
+                PostUpdate();
+            };
+            page.DescendantRemoved += (s, e) => PostUpdate();
+        }
+
+        public Page Page { get; }
+
+        public override global::Android.Views.View OnCreateView(global::Android.Views.LayoutInflater inflater, global::Android.Views.ViewGroup container, global::Android.OS.Bundle savedInstanceState)
+            => new global::Android.Widget.FrameLayout(Activity);
+
+        public override void OnStart()
+        {
+            base.OnStart();
+            if (_started) return;
+            _started = true;
+            (Page.RealParent as Application)?.SendStart();
+        }
+
+        public override void OnResume()
+        {
+            base.OnResume();
+            _resumed = true;
+            UpdateShown();
+        }
+
+        public override void OnPause()
+        {
+            _resumed = false;
+            UpdateShown();
+            base.OnPause();
+        }
+
+        /// <summary>Pages change after the call that adds or removes them (a pushed page becomes current next), so the update comes once that is done.</summary>
+        void PostUpdate()
+        {
+            if (_updatePosted) return;
+            _updatePosted = true;
+            global::Android.OS.Looper.MainLooper.Post(() =>
+            {
+                _updatePosted = false;
+                UpdateShown();
+            });
+        }
+
+        void UpdateShown()
+        {
+            var shown = _resumed ? OnScreen(Page).ToList() : new List<Page>();
+            foreach (var gone in _shown.Except(shown).Reverse()) gone.SendDisappearing();
+            foreach (var come in shown.Except(_shown)) come.SendAppearing();
+            _shown = shown;
+        }
+
+        static IEnumerable<Page> OnScreen(Page page)
+        {
+            yield return page;
+            var children = page is FlyoutPage flyout ? new[] { flyout.Flyout, flyout.Detail }
+                : page is IPageContainer<Page> container ? new[] { container.CurrentPage } : new Page[0];
+            foreach (var child in children.Where(c => c != null))
+                foreach (var shown in OnScreen(child)) yield return shown;
         }
     }
 }

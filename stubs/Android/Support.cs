@@ -52,6 +52,7 @@ namespace Android.Support.V4.App
 
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
         public Fragment FindFragmentByTag(string tag) => Added.FirstOrDefault(f => f.Tag == tag);
+        public IList<Fragment> Fragments => Added.ToList();
 
         internal void Add(int containerId, Fragment fragment, string tag)
         {
@@ -123,6 +124,13 @@ namespace Android.Support.V4.App
         }
 
         public int CommitAllowingStateLoss() => Commit();
+    }
+
+    public static class ActivityCompat
+    {
+        /// <summary>Asks the user (the device's permission prompt) for what is not granted yet; the answer comes to OnRequestPermissionsResult.</summary>
+        public static void RequestPermissions(Android.App.Activity activity, string[] permissions, int requestCode)
+            => AndroidDevice.RequestPermissions(activity, permissions, requestCode);
     }
 
     public class FragmentActivity : Android.App.Activity

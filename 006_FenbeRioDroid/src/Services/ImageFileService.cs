@@ -4,6 +4,7 @@ using FenbeRio.Services;
 using SkiaSharp;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(FenbeRio.Droid.Services.ImageFileService))]
 namespace FenbeRio.Droid.Services
 {
     public class ImageFileService : IImageFileService

@@ -89,6 +89,10 @@ namespace Android.App
         public static Application Launch(Assembly app = null, Intent intent = null)
         {
             Reset();
+            // The app's data folder is the home folder of its process, as on Android, where the runtime's Personal
+            // folder is in the app's data; here .NET takes Personal from $HOME/Documents and answers "" while it is missing.
+            System.Environment.SetEnvironmentVariable("HOME", Home);
+            Folder("Documents");
             ResourceTable.AppAssembly = app;
             _package = app?.GetName().Name.ToLowerInvariant();
             var appType = app == null ? null : ResourceTable.Types(app).FirstOrDefault(t => typeof(Application).IsAssignableFrom(t) && t.GetCustomAttribute<ApplicationAttribute>() != null);
@@ -407,6 +411,25 @@ namespace Android.App
         public static void GrantPermission(string permission)
         {
             lock (Gate) File.AppendAllLines(Path.Combine(Folder(""), "permissions.txt"), new[] { permission });
+        }
+
+        /// <summary>
+        /// The system's permission prompt: "Allow" grants the permissions asked for, "Deny" or Back refuses them; then
+        /// the activity gets OnRequestPermissionsResult. Without anything to ask, the answer comes at once.
+        /// </summary>
+        internal static void RequestPermissions(Activity activity, string[] permissions, int requestCode)
+        {
+            void Answer(bool allow)
+            {
+                if (allow) foreach (var permission in permissions.Where(p => !IsGranted(p))) GrantPermission(permission);
+                var results = permissions.Select(p => IsGranted(p) ? Android.Content.PM.Permission.Granted : Android.Content.PM.Permission.Denied).ToArray();
+                Looper.MainLooper.Post(() => activity.OnRequestPermissionsResult(requestCode, permissions, results));
+            }
+            if (permissions.All(IsGranted)) { Answer(false); return; }
+            var prompt = new AlertDialog.Builder(activity).SetMessage("Allow " + Package + " to access photos, media, and files on your device?")
+                .SetNegativeButton("Deny", (s, e) => Answer(false)).SetPositiveButton("Allow", (s, e) => Answer(true)).SetCancelable(true).Create();
+            prompt.OnCanceled = () => Answer(false);
+            prompt.Show();
         }
 
         internal static bool IsGranted(string permission)

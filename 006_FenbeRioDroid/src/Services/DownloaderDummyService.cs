@@ -1,0 +1,32 @@
+using System;
+using System.Linq;
+using Qualeria.MobileBackend.DAL;
+using Qualeria.MobileBackend.Services;
+
+namespace FenbeRio.Droid.Services
+{
+    /// <summary>
+    /// This app downloads no projects or attachments. A sync still succeeds, and every file already
+    /// in the attachments folder is reported as kept, so the clean-up after it deletes none.
+    /// </summary>
+    public class DownloaderDummyService : IDownloaderService
+    {
+        private readonly IPathHelper _pathHelper;
+        private readonly IFileSystemService _fileSystemService;
+
+        public DownloaderDummyService(IPathHelper pathHelper, IFileSystemService fileSystemService)
+        {
+            _pathHelper = pathHelper;
+            _fileSystemService = fileSystemService;
+        }
+
+        public DownloadResult DownloadEverything(bool force = false)
+        {
+            var result = new DownloadResult { Succeeded = true, StartTime = DateTime.Now };
+            result.DownloadedAttachments.AddRange(_fileSystemService
+                .GetFilesFromDirectory(_pathHelper.AttachmentsFolder, "*.*", SearchOption.AllDirectories)
+                .Select(System.IO.Path.GetFileName));
+            return result;
+        }
+    }
+}
