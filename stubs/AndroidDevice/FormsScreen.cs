@@ -201,7 +201,8 @@ namespace DeviceProgram
                 {
                     Line = (selected ? "* " : "- ") + string.Join(" | ", row.Where(r => r.Line != null).Select(r => r.Line.StartsWith("Label \"") ? r.Texts[0] : r.Line.StartsWith("Button [") ? r.Line.Substring(7) : r.Line)),
                     Depth = depth,
-                    Texts = row.SelectMany(r => r.Texts).ToArray(),
+                    // A button's text in the row names the button, not the row.
+                    Texts = row.Where(r => r.Tap == null).SelectMany(r => r.Texts).ToArray(),
                     Tap = () =>
                     {
                         if (!list.IsEnabled) throw new InvalidOperationException("The list is not enabled");
