@@ -1,7 +1,7 @@
 // Stand-in for the external authenticator app that owns the device's "no.qualeria.account" accounts: it signs an
 // account in by the OAuth password grant at the identity service (its client being the app's, from the app's own
 // config), hands AccountManager the access token, and answers the app's request to add an account (its sign-in
-// screen) with the account it was given.
+// screen) with the account it was given, once the identity service accepts its sign-in.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -49,11 +49,17 @@ namespace DeviceProgram
 
         /// <summary>
         /// The authenticator's screen started by the app (to add an account, or to sign one in again): the user signs in
-        /// with the account it was given, which it adds to the device; the screen then closes with Ok.
+        /// with the account it was given, which it adds to the device; the screen then closes with Ok. A sign-in the
+        /// identity service refuses is left as the user's Back leaves it: Canceled, the device's accounts unchanged.
         /// </summary>
         public void Answer(Intent intent)
         {
             if (intent.Action != AccountManager.ActionAuthenticatorIntent || _name == null) return;
+            if (Token(new Account(_name, AccountType), _password, null) == null)
+            {
+                AndroidDevice.ReturnFromOtherApp(intent, Result.Canceled);
+                return;
+            }
             AndroidDevice.AddAccount(_name, _password, AccountType);
             var result = new Intent().PutExtra(AccountManager.KeyAccountName, _name).PutExtra(AccountManager.KeyAccountType, AccountType);
             AndroidDevice.ReturnFromOtherApp(intent, Result.Ok, result);

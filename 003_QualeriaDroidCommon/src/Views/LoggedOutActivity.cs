@@ -1,5 +1,6 @@
 using Android.Accounts;
 using Android.App;
+using Android.Content;
 using Android.OS;
 using Android.Support.V7.App;
 using Android.Widget;
@@ -10,7 +11,8 @@ using Qualeria.MobileBackend;
 namespace Qualeria.DroidCommon.Views
 {
     /// <summary>
-    /// Shown once the user is logged out: runs the login flow over the device's accounts behind a progress bar.
+    /// Shown once the user is logged out: runs the login flow over the device's accounts behind a progress bar, and
+    /// again when the authenticator's sign-in screen the flow opened answers Ok.
     /// </summary>
     [Activity]
     public class LoggedOutActivity : AppCompatActivity
@@ -19,7 +21,23 @@ namespace Qualeria.DroidCommon.Views
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.logged_out);
+            Login();
+        }
 
+        /// <summary>
+        /// The sign-in screen opened with LogonCredentialsRequestConst has closed: Ok tries the login again with the
+        /// device's accounts as they are now; a sign-in the user left closes this screen.
+        /// </summary>
+        protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+            if (requestCode != LoginFlow.LogonCredentialsRequestConst) return;
+            if (resultCode == Result.Ok) Login();
+            else Finish();
+        }
+
+        void Login()
+        {
             var progressBar = FindViewById<ProgressBar>(Resource.Id.ProgressBar);
             var accountManager = AccountManager.Get(this);
             var accounts = accountManager.GetAccountsByType(AccountKeys.ACCOUNT_TYPE);
