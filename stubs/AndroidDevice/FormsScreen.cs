@@ -73,6 +73,23 @@ namespace DeviceProgram
             return true;
         }
 
+        /// <summary>
+        /// A finger drawn over the shown page through the points, handed on as a drawing surface's renderer hands touches
+        /// to its page: StartStroke at the first, ContinueStroke at each next, EndStroke at the lift. False when the page
+        /// takes no strokes. On the UI thread.
+        /// </summary>
+        public static bool Draw(IList<Point> points)
+        {
+            var page = Shown();
+            while (page is FlyoutPage || page is IPageContainer<Page>) page = (page as FlyoutPage)?.Detail ?? ((IPageContainer<Page>)page).CurrentPage;
+            var type = page?.GetType();
+            if (type?.GetMethod("StartStroke", new[] { typeof(Point) }) == null || points.Count == 0) return false;
+            type.GetMethod("StartStroke").Invoke(page, new object[] { points[0] });
+            foreach (var point in points.Skip(1)) type.GetMethod("ContinueStroke").Invoke(page, new object[] { point });
+            type.GetMethod("EndStroke").Invoke(page, null);
+            return true;
+        }
+
         static Item Find(List<Item> items, string text, int n)
             => items.Where(i => i.Texts.Any(t => t == text)).Skip(n - 1).FirstOrDefault()
                ?? items.Where(i => i.Texts.Any(t => t != null && t.Contains(text, StringComparison.OrdinalIgnoreCase))).Skip(n - 1).FirstOrDefault();
@@ -201,7 +218,8 @@ namespace DeviceProgram
                 {
                     Line = (selected ? "* " : "- ") + string.Join(" | ", row.Where(r => r.Line != null).Select(r => r.Line.StartsWith("Label \"") ? r.Texts[0] : r.Line.StartsWith("Button [") ? r.Line.Substring(7) : r.Line)),
                     Depth = depth,
-                    Texts = row.SelectMany(r => r.Texts).ToArray(),
+                    // A button in the row takes its own tap: its text does not name the row.
+                    Texts = row.Where(r => r.Tap == null).SelectMany(r => r.Texts).ToArray(),
                     Tap = () =>
                     {
                         if (!list.IsEnabled) throw new InvalidOperationException("The list is not enabled");

@@ -1,9 +1,10 @@
 // The phone the device program plays: it starts the app as a phone does (a new app process: its [Application] class,
 // OnCreate, then the launcher activity or the deep link), with the phone's camera, gallery, permission prompt, maps
-// app and account authenticator, and acts as its user on the screen it shows (tap, type, back). The console program
-// and the tests use it alike.
+// app and account authenticator, and acts as its user on the screen it shows (tap, type, draw, back). The console
+// program and the tests use it alike.
 using System;
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -108,7 +109,14 @@ namespace DeviceProgram
 
         public static void Back() => AndroidDevice.PressBack();
 
-        /// <summary>One command line: tap &lt;text or id&gt; [#n], type &lt;field&gt; &lt;text&gt;, back, screen; false for quit.</summary>
+        /// <summary>Draws one stroke with a finger through the points (x,y on the shown page's picture). Waits until idle.</summary>
+        public static void Draw(params Point[] points)
+        {
+            if (!AndroidDevice.RunOnUiThread(() => FormsScreen.Draw(points))) throw new InvalidOperationException("Nothing to draw on on the screen");
+            AndroidDevice.WaitForIdle();
+        }
+
+        /// <summary>One command line: tap &lt;text or id&gt; [#n], type &lt;field&gt; &lt;text&gt;, draw &lt;x,y&gt;..., back, screen; false for quit.</summary>
         public static bool Command(string line)
         {
             line = line.Trim();
@@ -124,6 +132,10 @@ namespace DeviceProgram
                     var hash = rest.LastIndexOf(" #", StringComparison.Ordinal);
                     if (hash > 0 && int.TryParse(rest.Substring(hash + 2), out var n)) Tap(rest.Substring(0, hash), n);
                     else Tap(rest);
+                    break;
+                case "draw":
+                    Draw(rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split(','))
+                        .Select(xy => new Point(double.Parse(xy[0], CultureInfo.InvariantCulture), double.Parse(xy[1], CultureInfo.InvariantCulture))).ToArray());
                     break;
                 case "type":
                     // The field's name may hold spaces: the longest start of the line that names a field is the field.

@@ -1,5 +1,6 @@
 // The device program: starts the app on the phone (see PhoneStart for the options), prints the screen, then reads
-// commands from standard input (tap <text or id>, type <field> <text>, back, quit) and prints the screen after each.
+// commands from standard input (tap <text or id>, type <field> <text>, draw <x,y>..., back, quit) and prints the
+// screen after each.
 // Lines starting with "* " are what the phone shows as it happens (dialogs, notifications, apps opened, crashes).
 using System;
 
