@@ -34,8 +34,9 @@ namespace FenbeRio
                 {
                     try
                     {
-                        dbInit.RefreshData();
+                        // Countries first: a new customer's address takes its country from them.
                         dbInit.RefreshDictionaries();
+                        dbInit.RefreshData();
                     }
                     catch (Exception ex)
                     {

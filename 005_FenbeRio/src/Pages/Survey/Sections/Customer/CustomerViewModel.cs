@@ -299,7 +299,9 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             Save();
             MessagingCenter.Send(this, "GoToCustomerPickerMessage");
             // Subscribed on Application.Current. UpdateSurveyWithSelectedCustomer unsubscribes, so
-            // each pick handles only one selection.
+            // each pick handles only one selection. A picker left without a choice keeps its
+            // section's subscription, so that one is dropped first.
+            MessagingCenter.Unsubscribe<CustomerListPage, Guid>(Application.Current, "CustomerHasBeenChosen");
             MessagingCenter.Subscribe<CustomerListPage, Guid>(Application.Current, "CustomerHasBeenChosen", UpdateSurveyWithSelectedCustomer);
         }
 
@@ -310,12 +312,12 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             {
                 case "Phone":
                     if (!string.IsNullOrWhiteSpace(Phone))
-                        Device.OpenUri(new Uri("tel://" + Phone));
+                        Device.OpenUri(new Uri("tel:" + Phone));
 
                     break;
                 case "MobilePhone":
                     if (!string.IsNullOrWhiteSpace(MobilePhone))
-                        Device.OpenUri(new Uri("tel://" + MobilePhone));
+                        Device.OpenUri(new Uri("tel:" + MobilePhone));
 
                     break;
                 case "Email":
