@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using Android.App;
 using Application = Xamarin.Forms.Application;
@@ -179,13 +180,21 @@ namespace DeviceProgram
                 items.Add(new Item { Texts = items.Skip(before).SelectMany(i => i.Texts).ToArray(), Tap = () => tap.SendTapped(view), Gesture = true, InMenu = inMenu });
         }
 
-        /// <summary>Each row of the list as its cell shows it (the item's template with the item as its binding context), tapped as the platform does.</summary>
+        /// <summary>The cells whose rows were materialised (ItemAppearing raised for them).</summary>
+        static readonly ConditionalWeakTable<Cell, object> Appeared = new ConditionalWeakTable<Cell, object>();
+
+        /// <summary>
+        /// Each row of the list as its cell shows it (the item's template with the item as its binding context), tapped as the
+        /// platform does; as the platform's list, ItemAppearing is raised once for each row it materialises (all rows show here).
+        /// </summary>
         static void AddRows(List<Item> items, ListView list, int depth, bool inMenu)
         {
             var cells = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+            var appearing = new List<Cell>();
             for (var i = 0; i < cells.Count; i++)
             {
                 var cell = cells[i];
+                if (!Appeared.TryGetValue(cell, out _)) { Appeared.Add(cell, null); appearing.Add(cell); }
                 var index = i;
                 var row = new List<Item>();
                 string label = null;
@@ -212,6 +221,7 @@ namespace DeviceProgram
                 });
                 items.AddRange(row.Where(r => r.Tap != null || r.Type != null).Select(r => { r.Line = null; return r; }));
             }
+            foreach (var cell in appearing) list.SendCellAppearing(cell);
         }
 
         static T FindUp<T>(Element e) where T : Element

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using FenbeRio.Services;
 using FenbeRio.Supplier;
@@ -29,15 +30,24 @@ namespace FenbeRio.Pages.ProductsImport
         }
 
         /// <summary>
-        /// Online the suppliers come from the backend, offline the ones imported earlier are shown.
+        /// Online the suppliers come from the backend (off the UI thread); offline, or when the
+        /// backend fails, the ones imported earlier are shown.
         /// </summary>
-        public void LoadData()
+        public async void LoadData()
         {
             if (IsBusy) return;
             IsBusy = true;
 
             var stored = RepositoryService.Load<SupplierItem>();
-            var suppliers = AutoFac.Resolve<IConnectivityService>().IsOnline ? _productService.GetAllSuppliers() : stored;
+            var suppliers = stored;
+            try
+            {
+                if (AutoFac.Resolve<IConnectivityService>().IsOnline) suppliers = await Task.Run(() => _productService.GetAllSuppliers());
+            }
+            catch (Exception ex)
+            {
+                AutoFac.Resolve<IInsightWrapper>().Log(Severity.Error, ex);
+            }
 
             Suppliers.Clear();
             foreach (var supplier in suppliers.OrderBy(x => x.Name))
@@ -55,12 +65,20 @@ namespace FenbeRio.Pages.ProductsImport
             if (IsBusy || !await App.IsConnectionWithErrorPopup()) return;
             IsBusy = true;
 
-            foreach (var supplier in Suppliers.Where(x => x.IsSelected))
+            // A supplier whose import fails keeps its earlier download date.
+            try
             {
-                _productService.ImportFromCloud(supplier.AggregateId);
+                foreach (var supplier in Suppliers.Where(x => x.IsSelected).ToList())
+                {
+                    await Task.Run(() => _productService.ImportFromCloud(supplier.AggregateId));
 
-                supplier.LastDownloadDate = DateTime.Now;
-                RepositoryService.AddOrUpdate(Mapper.Map<SupplierItemViewModel, SupplierItem>(supplier));
+                    supplier.LastDownloadDate = DateTime.Now;
+                    RepositoryService.AddOrUpdate(Mapper.Map<SupplierItemViewModel, SupplierItem>(supplier));
+                }
+            }
+            catch (Exception ex)
+            {
+                AutoFac.Resolve<IInsightWrapper>().Log(Severity.Error, ex);
             }
 
             IsBusy = false;
