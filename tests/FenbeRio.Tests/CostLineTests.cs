@@ -100,8 +100,8 @@ namespace FenbeRio.Tests
             TestDevice.Tap("Kledning");
             TestDevice.Tap("Terrasseskrue");
             TestDevice.Tap("Add to offer");
-            // A row lists its button's text too: the second "Delete" is the first (newest) line's button.
-            var screen = TestDevice.Tap("Delete", 2);
+            // The first "Delete" is the first (newest) line's button.
+            var screen = TestDevice.Tap("Delete");
             Assert.DoesNotContain("Terrasseskrue", screen);
             Assert.Contains("Label \"31.00\"", screen);
             var kept = Db.Load<SurveyCostline>().Single();
