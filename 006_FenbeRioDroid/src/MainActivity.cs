@@ -28,6 +28,9 @@ namespace FenbeRio.Droid
                 StartActivity(intent);
                 return;
             }
+            // The drawer activity leaves the header unfilled on a deep-link start (the USERNAME
+            // extra); StartupActivity has logged the linked user in by now, so it is filled here.
+            if (OpenedFromDeepLink()) SetMainMenuContent();
 
             Forms.Init(this, bundle);
             var app = new App();

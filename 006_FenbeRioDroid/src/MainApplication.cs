@@ -76,6 +76,9 @@ namespace FenbeRio.Droid
             AutoFac.Container.Resolve<ITinyMessengerHub>().Subscribe<ReLogonNeededMessage>(result => openLoggedOut());
 
             Iconize.With(new FontAwesomeModule());
+            // The background sync runs while the app's process lives: its timers upload and
+            // download at the settings' interval.
+            StartService(new Android.Content.Intent(this, typeof(BackgroundService)));
         }
 
         /// <summary>

@@ -108,7 +108,10 @@ namespace DeviceProgram
 
         public static void Back() => AndroidDevice.PressBack();
 
-        /// <summary>One command line: tap &lt;text or id&gt; [#n], type &lt;field&gt; &lt;text&gt;, back, screen; false for quit.</summary>
+        /// <summary>
+        /// One command line: tap &lt;text or id&gt; [#n], type &lt;field&gt; &lt;text&gt;, back, network &lt;wifi|mobile|none&gt; (the
+        /// device's connection), notification &lt;id&gt; (the user taps it), screen; false for quit.
+        /// </summary>
         public static bool Command(string line)
         {
             line = line.Trim();
@@ -131,6 +134,10 @@ namespace DeviceProgram
                     if (!Enumerable.Range(1, words.Length).Reverse().Any(k => TryType(string.Join(" ", words.Take(k)), string.Join(" ", words.Skip(k)))))
                         throw new InvalidOperationException("No field named at the start of '" + rest + "' on the screen");
                     break;
+                case "network":
+                    AndroidDevice.SetConnectivity(rest == "none" ? (Android.Net.ConnectivityType?)null : Enum.Parse<Android.Net.ConnectivityType>(rest, true));
+                    break;
+                case "notification": AndroidDevice.TapNotification(int.Parse(rest)); break;
                 default: throw new ArgumentException(PhoneStart.Usage.Substring(PhoneStart.Usage.LastIndexOf("commands:", StringComparison.Ordinal)));
             }
             return true;

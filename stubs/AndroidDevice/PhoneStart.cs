@@ -16,7 +16,7 @@ namespace DeviceProgram
             + "  --grant <permission>               a permission the user granted before (e.g. android.permission.CAMERA)\n"
             + "  --identity <url>                   the identity service the authenticator signs in at (default: the app's config)\n"
             + "  --reverse <device port>:<port>     the phone's 127.0.0.1:<device port> reaches this machine's <port> (adb reverse)\n"
-            + "commands: tap <text or id> [#n], type <field> <text>, back, screen, quit";
+            + "commands: tap <text or id> [#n], type <field> <text>, back, network <wifi|mobile|none>, notification <id>, screen, quit";
 
         /// <summary>The device folder; null keeps the device's (ANDROID_DEVICE_HOME or .device).</summary>
         public string Home { get; set; }
