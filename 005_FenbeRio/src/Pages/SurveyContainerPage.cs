@@ -51,8 +51,12 @@ namespace FenbeRio.Pages
                 titles.Children.Add(button);
             }
 
-            ToolbarItems.Add(new ToolbarItem(TextResources.Section_Template, null,
-                () => Navigation.PushAsync(new TemplatesPage(_surveyId))));
+            // The shown section saves before the template page reads the survey it writes back.
+            ToolbarItems.Add(new ToolbarItem(TextResources.Section_Template, null, () =>
+            {
+                (_sectionHost.Content as CommonView)?.Exit?.Invoke();
+                Navigation.PushAsync(new TemplatesPage(_surveyId));
+            }));
 
             Content = new StackLayout
             {

@@ -153,16 +153,21 @@ namespace FenbeRio.Services
 			}
 			var ss = Newtonsoft.Json.JsonConvert.SerializeObject(command, Formatting.Indented);
 
+			// As in UploadSurveyAndOffer, a failed send reaches the caller, which then keeps the
+			// survey active.
+			bool sent;
 		    try
 		    {
-		        _syncCommandSender.Send(command);
+		        sent = _syncCommandSender.Send(command);
 		        System.Threading.Tasks.Task.Delay(100);
 		    }
 		    catch (TokenExpiredException)
 		    {
 		        _logonService.ReLogon();
-                _syncCommandSender.Send(command);
+                sent = _syncCommandSender.Send(command);
             }
+			if (!sent)
+				throw new BusinessException("En feil oppstod ved opplasting til server");
         }
 
 		/// <summary>

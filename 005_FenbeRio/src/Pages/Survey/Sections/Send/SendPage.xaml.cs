@@ -122,7 +122,7 @@ namespace FenbeRio.Pages.Survey.Sections.Send
                 await ViewModel.SendOfferByEmail();
 
                 await Application.Current.MainPage.DisplayAlert("",
-                    SendPage_resources.SendByEmailSuccefullMessage, TextResources.Ok);
+                    SendPage_resources.SendByEmailSuccefullMessage + ViewModel.Email, TextResources.Ok);
                 // Only a successful send returns the app to the list of active surveys.
                 MessagingCenter.Send(this, "ShowActiveList");
             }
@@ -130,7 +130,20 @@ namespace FenbeRio.Pages.Survey.Sections.Send
             {
                 ViewModel.IsBusy = false;
                 
-                await Application.Current.MainPage.DisplayAlert("", bex.Message, TextResources.Ok);
+                // An invalid session asks for a new login, as the upload does.
+                if (bex.Message == "novalidcreds")
+                {
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await Application.Current.MainPage.DisplayAlert(SendPage_resources.TokenInvalidProblemTitle,
+                            SendPage_resources.TokenInvalidProblemMessage, "Ok");
+                        tinyMessengerHub.Publish(new ReLogonNeededMessage(this));
+                    });
+                }
+                else
+                {
+                    await Application.Current.MainPage.DisplayAlert("", bex.Message, TextResources.Ok);
+                }
             }
 
             ViewModel.IsBusy = false;
