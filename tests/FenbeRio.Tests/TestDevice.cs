@@ -38,6 +38,9 @@ namespace FenbeRio.Tests
         {
             Backend?.Dispose();
             Backend = null;
+            // A new phone is on Wi-Fi, whatever the last one was switched to.
+            Android.App.AndroidDevice.Reset();
+            Android.App.AndroidDevice.SetConnectivity(Android.Net.ConnectivityType.Wifi);
             var folder = Path.Combine(Path.GetTempPath(), "fenberio-tests", Guid.NewGuid().ToString("N"));
             _start = new PhoneStart { Home = Path.Combine(folder, "device"), AccountName = user, AccountPassword = password, AccountOnDevice = accountOnDevice, DeepLinkUser = deepLink ? user : null };
             if (backend)
