@@ -70,7 +70,6 @@ namespace Android.Content
         }
 
         public virtual void UnregisterReceiver(BroadcastReceiver receiver) => AndroidDevice.UnregisterReceiver(receiver);
-        public virtual void SendBroadcast(Intent intent) => AndroidDevice.Broadcast(intent);
 
         /// <summary>Outside an activity a start needs NewTask, as on Android.</summary>
         public virtual void StartActivity(Intent intent)

@@ -14,7 +14,6 @@ namespace Android.Graphics
         public byte R => (byte)(_argb >> 16);
         public byte G => (byte)(_argb >> 8);
         public byte B => (byte)_argb;
-        public int ToArgb() => _argb;
         public static implicit operator int(Color color) => color._argb;
         public static Color Argb(int alpha, int red, int green, int blue) => new Color(alpha << 24 | red << 16 | green << 8 | blue);
         public static Color Black => new Color(unchecked((int)0xFF000000));
@@ -35,7 +34,6 @@ namespace Android.Graphics
 
         public int Width => Sk.Width;
         public int Height => Sk.Height;
-        public bool IsRecycled => Sk == null;
 
         public void Recycle()
         {

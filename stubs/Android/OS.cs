@@ -131,7 +131,6 @@ namespace Android.OS
         public void PutParcelable(string key, Java.Lang.Object value) => Values[key] = value;
         public void PutAll(Bundle bundle) { foreach (var kv in bundle.Values) Values[kv.Key] = kv.Value; }
         public bool ContainsKey(string key) => Values.ContainsKey(key);
-        public ICollection<string> KeySet() => Values.Keys;
         public override string ToString() => "Bundle[" + string.Join(", ", Values.Select(kv => kv.Key + "=" + kv.Value)) + "]";
     }
 

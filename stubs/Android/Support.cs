@@ -24,7 +24,6 @@ namespace Android.Support.V4.App
         public FragmentActivity Activity { get; internal set; }
         public View View { get; internal set; }
         public string Tag { get; internal set; }
-        public bool IsAdded => Activity != null;
         public Resources Resources => (Activity ?? throw new Java.Lang.IllegalStateException("Fragment " + this + " not attached to Activity")).Resources;
         public bool HasOptionsMenu { get => _hasOptionsMenu; set { _hasOptionsMenu = value; Activity?.InvalidateOptionsMenu(); } }
         public string GetString(int resId) => Resources.GetString(resId);
@@ -51,7 +50,6 @@ namespace Android.Support.V4.App
         internal FragmentActivity Activity { get; }
 
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
-        public Fragment FindFragmentByTag(string tag) => Added.FirstOrDefault(f => f.Tag == tag);
         public IList<Fragment> Fragments => Added.ToList();
 
         internal void Add(int containerId, Fragment fragment, string tag)
@@ -394,7 +392,6 @@ namespace Android.Support.V7.Widget
 
         public RecyclerView(Context context) : base(context) { }
 
-        public Adapter GetAdapter() => _adapter;
         public void AddItemDecoration(ItemDecoration decor) { _decorations.Add(decor); Invalidate(); }
 
         /// <summary>The rows, then each item decoration over them.</summary>
@@ -509,8 +506,6 @@ namespace Android.Support.Design.Widget
 
     public sealed class Snackbar : Java.Lang.Object
     {
-        public const int LengthIndefinite = -2;
-        public const int LengthShort = -1;
         public const int LengthLong = 0;
         readonly string _text;
         Snackbar(string text) { _text = text; }

@@ -317,11 +317,8 @@ namespace Android.App
         // ---- records
 
         public static IReadOnlyDictionary<int, Notification> Notifications { get { lock (Gate) return new Dictionary<int, Notification>(NotificationMap); } }
-        public static IReadOnlyList<string> Snackbars { get { lock (Gate) return SnackbarList.ToList(); } }
         /// <summary>Intents started for other apps (no activity of the app takes them): viewers, settings, the account authenticator.</summary>
         public static IReadOnlyList<Intent> OtherAppIntents { get { lock (Gate) return OtherAppList.ToList(); } }
-        public static IReadOnlyList<Intent> StartedServices { get { lock (Gate) return ServiceList.ToList(); } }
-        public static IReadOnlyList<Exception> Crashes { get { lock (Gate) return CrashList.ToList(); } }
         public static IReadOnlyList<string> Logcat() { lock (Gate) return LogList.ToList(); }
 
         /// <summary>The user taps the notification: its content intent starts, and an auto-cancel notification goes.</summary>
