@@ -65,6 +65,28 @@ namespace FenbeRio.Tests
         }
 
         [Fact]
+        public void ASignInTheAuthenticatorRefusesLeavesNoUserForTheNextStart()
+        {
+            TestDevice.Start(backend: true, user: "ola", password: "not-olas-password");
+            TestDevice.Tap("Allow");
+            TestDevice.Tap("ola");
+            Assert.Contains("authenticator: sign-in of ola refused (400)", TestDevice.Output);
+            Assert.Null(Credentials.GetLocalUsername());
+            Assert.Contains("Choose account", TestDevice.Relaunch());
+        }
+
+        [Fact]
+        public void ADeepLinkToAnotherUserStoresThatUsersOwnInfo()
+        {
+            TestDevice.Start(backend: true, user: "anna", password: "anna-pass", deepLink: true);
+            TestDevice.Tap("Allow");
+            AndroidDevice.AddAccount("ola", "ola-pass", "no.qualeria.account");
+            TestDevice.Relaunch("ola");
+            Assert.Equal("ola", Credentials.GetLocalUsername());
+            Assert.Equal("Ola Nordmann", Credentials.GetUserInfo().Name);
+        }
+
+        [Fact]
         public void LogonWithAWrongPasswordIsRefusedAndTheRightOneSavesTheUser()
         {
             TestDevice.Start(backend: true);

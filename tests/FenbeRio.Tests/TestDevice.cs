@@ -52,10 +52,10 @@ namespace FenbeRio.Tests
             return Launch();
         }
 
-        /// <summary>The app again, from the launcher, on the same phone (a new app process).</summary>
-        public static string Relaunch()
+        /// <summary>The app again, from the launcher or the deep link for deepLinkUser, on the same phone (a new app process).</summary>
+        public static string Relaunch(string deepLinkUser = null)
         {
-            _start.DeepLinkUser = null;
+            _start.DeepLinkUser = deepLinkUser;
             _start.AccountOnDevice = false;
             return Launch();
         }

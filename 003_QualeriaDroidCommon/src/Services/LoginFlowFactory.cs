@@ -203,13 +203,7 @@ namespace Qualeria.DroidCommon.Services
                 bool hasLicenses;
                 try
                 {
-                    hasLicenses = await Task.Run(() =>
-                    {
-                        // The username is saved before Identify, so a failure afterwards still
-                        // leaves this account stored as the local user.
-                        _logOnCredentialsService.SaveUsername(account.Name);
-                        return _logonService.Identify(account.Name);
-                    });
+                    hasLicenses = await Task.Run(() => _logonService.Identify(account.Name));
                 }
                 catch (NoValidCredentialsException e)
                 {

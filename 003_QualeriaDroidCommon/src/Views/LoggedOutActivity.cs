@@ -25,15 +25,21 @@ namespace Qualeria.DroidCommon.Views
         }
 
         /// <summary>
-        /// The sign-in screen opened with LogonCredentialsRequestConst has closed: Ok tries the login again with the
-        /// device's accounts as they are now; a sign-in the user left closes this screen.
+        /// The sign-in screen opened with LogonCredentialsRequestConst has closed: Ok has signed its account in, which
+        /// is saved as the user (as a logon saves it) before the login is tried again with the device's accounts as
+        /// they are now; a sign-in the user left closes this screen.
         /// </summary>
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);
             if (requestCode != LoginFlow.LogonCredentialsRequestConst) return;
-            if (resultCode == Result.Ok) Login();
-            else Finish();
+            if (resultCode != Result.Ok)
+            {
+                Finish();
+                return;
+            }
+            AutoFac.Resolve<ILogOnCredentialsService>().SaveUsername(data.GetStringExtra(AccountManager.KeyAccountName));
+            Login();
         }
 
         void Login()

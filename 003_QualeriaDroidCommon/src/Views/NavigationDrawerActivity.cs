@@ -179,17 +179,13 @@ namespace Qualeria.DroidCommon.Views
         }
 
         /// <summary>
-        /// Saves the username first. User info is fetched off the UI thread only when none is
-        /// stored locally. The repository is initialized last, after the user is known.
+        /// Fetches the user's info off the UI thread, which saves the username with it, so a failed
+        /// fetch leaves no local user. The repository is initialized last, after the user is known.
         /// </summary>
         public async Task WriteUserAndInitializeDb(string currentUsername)
         {
-            _logOnCredentialsService.SaveUsername(currentUsername);
-            if (_logOnCredentialsService.GetUserInfo(currentUsername) == null)
-            {
-                var logonService = AutoFac.Resolve<IDroidLogonService>();
-                await Task.Run((() => logonService.GetUserInfo(currentUsername)));
-            }
+            var logonService = AutoFac.Resolve<IDroidLogonService>();
+            await Task.Run((() => logonService.GetUserInfo(currentUsername)));
             AutoFac.Container.Resolve<IRepositoryService>().Initialize();
         }
 
