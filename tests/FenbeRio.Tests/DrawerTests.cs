@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using Android.App;
+using Android.Content;
 using Android.Net;
 using FenbeRio.DataModel.QualeriaBackend;
+using Qualeria.DroidCommon.Services;
 using Qualeria.MobileBackend;
 using Qualeria.MobileBackend.Services.Commands;
 using Qualeria.MobileBackend.Utils.Messages;
@@ -157,6 +159,11 @@ namespace FenbeRio.Tests
             Queue("Roof sent in the background", Guid.NewGuid());
             TestDevice.Relaunch();
             Assert.True(AndroidDevice.WaitUntil(() => Received().Contains("Roof sent in the background")));
+
+            // Logged out, the service's next upload finds no user: it is logged, and the app lives on.
+            TestDevice.Tap("Logout");
+            Application.Context.StartService(new Intent(Application.Context, typeof(BackgroundService)));
+            Assert.True(AndroidDevice.WaitUntil(() => string.Join("\n", AndroidDevice.Logcat()).Contains("upload crashed: System.InvalidOperationException")));
         }
     }
 }

@@ -105,7 +105,10 @@ namespace FenbeRio.Tests
             TestDevice.Type("Mail til", "post@nordbygg");
             Assert.Contains("Modtager skal have en gyldig email format", TestDevice.Tap("Send mail"));
             TestDevice.Tap("Ok");
-            TestDevice.Type("Mail til", "post@nordbygg.example");
+            TestDevice.Type("Mail til", "post@nordbygg.example; regnskap(at)nordbygg");
+            Assert.Contains("Modtager skal have en gyldig email format", TestDevice.Tap("Send mail"));
+            TestDevice.Tap("Ok");
+            TestDevice.Type("Mail til", "post@nordbygg.example; regnskap@nordbygg.example");
             Assert.Contains("Skabelon er ikke udfyldt", TestDevice.Tap("Send mail"));
             TestDevice.Tap("Ok");
             AndroidDevice.SetConnectivity(null);

@@ -83,10 +83,16 @@ namespace Qualeria.DroidCommon.Services
             new TimeSpan(0, 0, intervalMinutes + 5, 0),   // Wait time before starting
             new TimeSpan(0, 0, intervalMinutes, 0));   // Repeat interval
 
-            // Unlike download, an exception here is not caught and escapes on the timer thread.
             _timerUpload = new Timer(o =>
             {
-                AutoFac.Container.Resolve<IBackgroundService>().Upload(username, password);
+                try
+                {
+                    AutoFac.Container.Resolve<IBackgroundService>().Upload(username, password);
+                }
+                catch (Exception e)
+                {
+                    Log.Error("CMS", "Backgroundservice upload crashed: " + e);
+                }
             }, null,
             new TimeSpan(0, 0, intervalMinutes, 0),   // Wait time before starting
             new TimeSpan(0, 0, intervalMinutes, 0));   // Repeat interval

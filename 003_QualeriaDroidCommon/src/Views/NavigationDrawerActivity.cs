@@ -529,9 +529,7 @@ namespace Qualeria.DroidCommon.Views
 
         public virtual T CreateViewModelFromBundle(Bundle bundle)
         {
-            // Reads from SavedInstanceState, not from the bundle argument, so SavedInstanceState
-            // must be set before this is called.
-            return Persister.FromBundle<T>(SavedInstanceState);
+            return Persister.FromBundle<T>(bundle);
         }
 
         public void SetViewModel(T viewmodel)

@@ -9,6 +9,9 @@ namespace FenbeRio.Pages.Survey.Sections.Send
     /// </summary>
     public class SendPageViewModelValidator : AbstractValidator<SendPageViewModel>
     {
+        // The whole field: one address, or several separated by ';'.
+        private const string EmailListPattern = "^\\s*\\w+([-+.]\\w+)*@\\w+([-.]\\w+)*\\.\\w+([-.]\\w+)*(\\s*;\\s*\\w+([-+.]\\w+)*@\\w+([-.]\\w+)*\\.\\w+([-.]\\w+)*)*\\s*$";
+
         /// <summary>
         /// Constructor
         /// </summary>
@@ -19,13 +22,12 @@ namespace FenbeRio.Pages.Survey.Sections.Send
             RuleFor(signupUser => signupUser.Subject).NotEmpty().WithMessage(TextResources.RequireFieldWarning + SendPage_resources.EmailSubjectLabel);
             RuleFor(signupUser => signupUser.MailBody).NotEmpty().WithMessage(TextResources.RequireFieldWarning + SendPage_resources.EmailBody);
 
-            // The pattern is not anchored, so any value that contains an address-like part passes.
-            RuleFor(signupUser => signupUser.Email).Matches("\\w+([-+.]\\w+)*@\\w+([-.]\\w+)*\\.\\w+([-.]\\w+)*").WithMessage(SendPage_resources.WrongEmailFormat);
+            RuleFor(signupUser => signupUser.Email).Matches(EmailListPattern).WithMessage(SendPage_resources.WrongEmailFormat);
 
             // Copy-to is optional, so its format is checked only when something was entered.
             When(signupUser => !string.IsNullOrEmpty(signupUser.CopyTo), () =>
             {
-                RuleFor(signupUser => signupUser.CopyTo).Matches("\\w+([-+.]\\w+)*@\\w+([-.]\\w+)*\\.\\w+([-.]\\w+)*").WithMessage(SendPage_resources.WrongEmailCopyFormat);
+                RuleFor(signupUser => signupUser.CopyTo).Matches(EmailListPattern).WithMessage(SendPage_resources.WrongEmailCopyFormat);
             });
         }
     }
