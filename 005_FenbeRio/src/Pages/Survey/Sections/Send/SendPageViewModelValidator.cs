@@ -9,8 +9,9 @@ namespace FenbeRio.Pages.Survey.Sections.Send
     /// </summary>
     public class SendPageViewModelValidator : AbstractValidator<SendPageViewModel>
     {
+        private const string EmailPattern = "\\w+([-+.]\\w+)*@\\w+([-.]\\w+)*\\.\\w+([-.]\\w+)*";
         // The whole field: one address, or several separated by ';'.
-        private const string EmailListPattern = "^\\s*\\w+([-+.]\\w+)*@\\w+([-.]\\w+)*\\.\\w+([-.]\\w+)*(\\s*;\\s*\\w+([-+.]\\w+)*@\\w+([-.]\\w+)*\\.\\w+([-.]\\w+)*)*\\s*$";
+        private const string EmailListPattern = "^\\s*" + EmailPattern + "(\\s*;\\s*" + EmailPattern + ")*\\s*$";
 
         /// <summary>
         /// Constructor
