@@ -94,7 +94,8 @@ namespace FenbeRio.Droid
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);
-            // A denied or cancelled permission request closes this screen instead of continuing.
+            // A denied or cancelled permission request closes this screen instead of continuing, and
+            // sets the first-run flag back so that the next launch asks again.
             if (requestCode == PermissionRequestConst)
             {
                 if (resultCode == Result.Ok)
@@ -103,6 +104,7 @@ namespace FenbeRio.Droid
                 }
                 else
                 {
+                    PreferenceManager.GetDefaultSharedPreferences(this).Edit().PutBoolean(AccountKeys.IS_FIRST_RUN, true).Commit();
                     Finish();
                 }
             }

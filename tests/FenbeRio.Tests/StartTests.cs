@@ -35,6 +35,17 @@ namespace FenbeRio.Tests
         }
 
         [Fact]
+        public void ADeniedPermissionIsAskedForAgainAtTheNextLaunch()
+        {
+            var screen = TestDevice.Start(user: "anna", password: "anna-pass");
+            Assert.Contains("[GrantPermissionsActivity]", screen);
+            TestDevice.Tap("Deny");
+            screen = TestDevice.Relaunch();
+            Assert.Contains("[GrantPermissionsActivity]", screen);
+            Assert.Contains("[Allow]", screen);
+        }
+
+        [Fact]
         public void ArchiveShowsTheArchivedOffers()
         {
             FirstRunSignedIn();
