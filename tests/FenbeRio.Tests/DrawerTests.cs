@@ -6,6 +6,7 @@ using Android.Net;
 using FenbeRio.DataModel.QualeriaBackend;
 using Qualeria.DroidCommon.Services;
 using Qualeria.MobileBackend;
+using Qualeria.MobileBackend.DAL;
 using Qualeria.MobileBackend.Services.Commands;
 using Qualeria.MobileBackend.Utils.Messages;
 using TinyMessenger;
@@ -77,6 +78,17 @@ namespace FenbeRio.Tests
             var screen = TestDevice.Tap("Synchronise");
             Assert.Contains("TextView #sync \"Last sync date ", screen);
             Assert.Contains("snackbar: Synchronisation completed", TestDevice.Output);
+        }
+
+        [Fact]
+        public void SyncThatThrowsIsReportedAsFailedAndFreesTheHeader()
+        {
+            DrawerOpen();
+            // The attachments folder gone: the sync's listing of it throws.
+            Directory.Delete(AutoFac.Resolve<IPathHelper>().AttachmentsFolder, true);
+            var screen = TestDevice.Tap("Synchronise");
+            Assert.Contains("snackbar: Synchronisation failed", TestDevice.Output);
+            Assert.DoesNotContain("LinearLayout #sync_is_container", screen);
         }
 
         [Fact]

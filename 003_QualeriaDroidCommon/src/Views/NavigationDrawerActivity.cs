@@ -283,9 +283,17 @@ namespace Qualeria.DroidCommon.Views
 
             _syncDescriptionHeader.Text = Resources.GetString(Resource.String.sync_syncing);
             ShowSyncing();
-            // Unlike SendCommands there is no catch here. If Sync throws, IsSyncing stays true and
-            // later taps on send or sync are ignored.
-            var syncSucceeded = await _mainMenuViewModel.Sync();
+            bool syncSucceeded;
+
+            // As in SendCommands, a sync that throws counts as failed, so IsSyncing is reset below.
+            try
+            {
+                syncSucceeded = await _mainMenuViewModel.Sync();
+            }
+            catch
+            {
+                syncSucceeded = false;
+            }
             _syncText.Text = _mainMenuViewModel.SyncText;
             HideSyncing();
             _mainMenuViewModel.IsSyncing = false;
