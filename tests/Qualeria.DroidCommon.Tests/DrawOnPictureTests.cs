@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -19,18 +21,21 @@ namespace Qualeria.DroidCommon.Tests
     {
         public static Result Code;
         public static string EditedPath;
+        public static bool SaveFailed;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
             var path = Intent.GetStringExtra(PhotoBundleKeys.ImagePath);
-            StartActivityForResult(new Intent(this, typeof(DrawOnPictureActivity)).PutExtra(PhotoBundleKeys.ImagePath, path), 1);
+            StartActivityForResult(new Intent(this, typeof(DrawOnPictureActivity)).PutExtra(PhotoBundleKeys.ImagePath, path)
+                .PutExtra(PhotoBundleKeys.Online, Intent.GetBooleanExtra(PhotoBundleKeys.Online, false)), 1);
         }
 
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
             Code = resultCode;
             EditedPath = data?.GetStringExtra(PhotoBundleKeys.ImagePath);
+            SaveFailed = data?.GetBooleanExtra("save_failed", false) ?? false;
         }
     }
 
@@ -73,6 +78,24 @@ namespace Qualeria.DroidCommon.Tests
             Assert.Equal(Path.Combine(Path.GetDirectoryName(picture), "photoedited.jpg"), PictureCaller.EditedPath);
             using (var saved = SKBitmap.Decode(PictureCaller.EditedPath))
                 Assert.True(saved.Pixels.Count(p => p.Red > 200 && p.Green < 80 && p.Blue < 80) > 1000);
+        }
+
+        [Fact]
+        public void Saving_an_online_picture_answers_a_failed_save()
+        {
+            var picture = File.ReadAllBytes(Jpeg(StartDevice(), "photo.jpg", 800, 600));
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            var port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            using var web = new HttpListener { Prefixes = { "http://127.0.0.1:" + port + "/" } };
+            web.Start();
+            web.GetContextAsync().ContinueWith(t => { t.Result.Response.OutputStream.Write(picture); t.Result.Response.Close(); });
+            AndroidDevice.Start(new Intent(AndroidDevice.App, typeof(PictureCaller)).PutExtra(PhotoBundleKeys.ImagePath, "http://127.0.0.1:" + port + "/photo.jpg").PutExtra(PhotoBundleKeys.Online, true));
+            Assert.True(AndroidDevice.WaitUntil(() => AndroidDevice.Views().Any(v => v.View is DrawOnPictureActivity.DrawingView)));
+            AndroidDevice.Tap("draw_save");
+
+            Assert.Equal((Result.Canceled, true), (PictureCaller.Code, PictureCaller.SaveFailed));
         }
     }
 }

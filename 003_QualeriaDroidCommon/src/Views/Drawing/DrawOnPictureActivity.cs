@@ -262,7 +262,9 @@ namespace Qualeria.DroidCommon.Views.Drawing
 		    fileNameNoExtension = System.IO.Path.GetFileNameWithoutExtension(fileNameNoExtension);
 		    fileNameNoExtension += "edited.jpg";
 
-            if (root != null && localPath != null)
+            // An online picture's path is a web address, which gives no local folder to save in, so
+            // its save is answered as failed.
+            if (!_isOnline && root != null && localPath != null)
             {
                 var fullPath = System.IO.Path.Combine(root, localPath, fileNameNoExtension);
                 System.IO.File.WriteAllBytes(fullPath, compressedImage);
