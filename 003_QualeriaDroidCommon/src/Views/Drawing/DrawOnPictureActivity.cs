@@ -331,7 +331,8 @@ namespace Qualeria.DroidCommon.Views.Drawing
 
 		private void ClearButtonClicked()
 		{
-            _drawingView.ClearDrawing();
+            // The drawing view exists only once the picture has loaded; before that there is nothing to clear.
+            _drawingView?.ClearDrawing();
 		}
 
 		private void UpdateColorButton()
