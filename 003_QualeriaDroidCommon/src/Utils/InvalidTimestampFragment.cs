@@ -1,6 +1,7 @@
 using Android.App;
 using Android.Content;
 using Android.OS;
+using Qualeria.MobileBackend;
 using Qualeria.MobileBackend.Services;
 
 namespace Qualeria.DroidCommon.Utils
@@ -12,6 +13,14 @@ namespace Qualeria.DroidCommon.Utils
     public class InvalidTimestampFragment : DialogFragment
     {
         private readonly ILocalizedTextService _localizedTextService;
+
+        /// <summary>
+        /// Used by the system to re-create the dialog after the process was killed; the service then
+        /// comes from the container.
+        /// </summary>
+        public InvalidTimestampFragment() : this(AutoFac.Resolve<ILocalizedTextService>())
+        {
+        }
 
         public InvalidTimestampFragment(ILocalizedTextService localizedTextService)
         {
