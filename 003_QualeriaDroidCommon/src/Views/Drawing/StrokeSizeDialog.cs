@@ -72,13 +72,13 @@ namespace Qualeria.DroidCommon.Views.Drawing
 	    {
             // The +/- buttons only move the seek bar; the listener's OnProgressChanged applies the
             // new value.
-            _currentStrokeSize--;
+            if (_currentStrokeSize > 0) _currentStrokeSize--;
             _strokeSeekBar.Progress = _currentStrokeSize;
 		}
 
 		private void IncreaseClicked()
 		{
-		    _currentStrokeSize++;
+		    if (_currentStrokeSize < _strokeSeekBar.Max) _currentStrokeSize++;
             _strokeSeekBar.Progress = _currentStrokeSize;
 		}
 
