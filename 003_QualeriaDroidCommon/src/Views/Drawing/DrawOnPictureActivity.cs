@@ -433,12 +433,12 @@ namespace Qualeria.DroidCommon.Views.Drawing
 			    _canvasStartX = (_ivWidth - _width) / 2 + 1;
 			    _canvasStartY = (_ivHeight - _height) / 2 + 1;
 
+			    var clipRect = new Rect(_canvasStartX, _canvasStartY, _ivWidth - _canvasStartX, _ivHeight - _canvasStartY);
+			    canvas.ClipRect(clipRect);
+
 				canvas.DrawBitmap(_bitmap, _canvasStartX, _canvasStartY, _bitmapPaint);
 			    canvas.DrawPath(_path, _paint);
 			    canvas.DrawPath(_circlePath, _circlePaint);
-
-			    var clipRect = new Rect(_canvasStartX, _canvasStartY, _ivWidth - _canvasStartX, _ivHeight - _canvasStartY);
-			    canvas.ClipRect(clipRect);
 			}
 
 			private void TouchStart(float x, float y)
