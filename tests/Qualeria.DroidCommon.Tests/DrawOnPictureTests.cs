@@ -99,12 +99,12 @@ namespace Qualeria.DroidCommon.Tests
         }
 
         [Fact]
-        public void Clear_tapped_before_the_picture_has_loaded_does_nothing()
+        public void Clear_or_save_tapped_before_the_picture_has_loaded_does_nothing()
         {
             var picture = Jpeg(StartDevice(), "photo.jpg", 800, 600);
             var intent = new Intent(AndroidDevice.App, typeof(DrawOnPictureActivity)).PutExtra(PhotoBundleKeys.ImagePath, picture);
             // Tapped in the same turn of the UI thread as the start, before the picture is loaded.
-            AndroidDevice.RunOnUiThread(() => { AndroidDevice.Start(intent); AndroidDevice.Tap("draw_clear"); });
+            AndroidDevice.RunOnUiThread(() => { AndroidDevice.Start(intent); AndroidDevice.Tap("draw_save"); AndroidDevice.Tap("draw_clear"); });
             Assert.True(AndroidDevice.WaitUntil(() => AndroidDevice.Views().Any(v => v.View is DrawOnPictureActivity.DrawingView)));
         }
 

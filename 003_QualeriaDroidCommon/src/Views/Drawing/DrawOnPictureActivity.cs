@@ -241,6 +241,9 @@ namespace Qualeria.DroidCommon.Views.Drawing
 
 		private void SaveButtonClicked()
 		{
+		    // Before the picture has loaded there is no drawing layer and nothing to save.
+		    if (_drawingView == null) return;
+
             // Captures the whole layout, so the image and the strokes are flattened together.
             _canvasLayout.DrawingCacheEnabled = true;
             var orgBitmap = _canvasLayout.DrawingCache;
