@@ -37,6 +37,35 @@ namespace Qualeria.MobileBackend.Tests
         }
 
         [Fact]
+        public void AUserSwitchWaitsForTheWriteInFlightWhichStaysInTheOldDatabase()
+        {
+            TestHost.Start();
+            var paths = (FolderPaths)AutoFac.Resolve<IPathHelper>();
+            var repository = AutoFac.Resolve<IRepositoryService>();
+            var first = paths.MainFolder;
+            using (var writing = new System.Threading.ManualResetEventSlim())
+            using (var switched = new System.Threading.ManualResetEventSlim())
+            {
+                IEnumerable<object> Rows()
+                {
+                    yield return new CommandData { Id = 1 };
+                    writing.Set();
+                    switched.Wait(500);
+                    yield return new CommandData { Id = 2 };
+                }
+                var write = System.Threading.Tasks.Task.Run(() => repository.AddOrUpdate(Rows()));
+                writing.Wait();
+                paths.MainFolder = first + "-other";
+                repository.Initialize();
+                switched.Set();
+                write.Wait();
+            }
+            Assert.Empty(repository.Load<CommandData>());
+            paths.MainFolder = first;
+            Assert.Equal(2, repository.Load<CommandData>().Count);
+        }
+
+        [Fact]
         public void SettingsAreSavedAndReadBackWithFirstRunDefaults()
         {
             TestHost.Start();

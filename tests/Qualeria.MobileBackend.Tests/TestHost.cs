@@ -115,7 +115,7 @@ namespace Qualeria.MobileBackend.Tests
     public class FolderPaths : IPathHelper
     {
         public FolderPaths(string folder) { MainFolder = folder; }
-        public string MainFolder { get; }
+        public string MainFolder { get; set; }
         public string UserFolder => Path.Combine(MainFolder, "user");
         public string DatabaseFolder => UserFolder;
         public string DatabasePath => Path.Combine(DatabaseFolder, "test.db3");

@@ -1,5 +1,6 @@
 using System;
 using SQLite;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,7 +33,9 @@ namespace Qualeria.MobileBackend.DAL
             {
                 // The check is done without the lock first, so the usual path avoids locking. It
                 // is repeated inside the lock so that only one thread replaces the connection.
-                if (_connection == null || _usedPath != DatabasePathHelper.DatabasePath)
+                // Each operation holds the lock while it runs, so a path change waits for the
+                // operation in flight, and that operation keeps the connection it started on.
+                if (_connection == null || _usedPath != DatabasePathHelper.DatabasePath && !Monitor.IsEntered(lockingobject))
                 {
                     lock (lockingobject)
                     {
@@ -87,6 +90,7 @@ namespace Qualeria.MobileBackend.DAL
                 try
                 {
                     using (Connection.Lock())
+                    lock (lockingobject)
                     {
                         var result = f.Invoke();
                         return result;
@@ -157,6 +161,7 @@ namespace Qualeria.MobileBackend.DAL
                 try
                 {
                     using (Connection.Lock())
+                    lock (lockingobject)
                     {
                         a();
                     }
@@ -199,6 +204,7 @@ namespace Qualeria.MobileBackend.DAL
         public virtual void Clean()
         {
             using (Connection.Lock())
+            lock (lockingobject)
             {
                 Connection.DropTable<CommandData>();
                 Connection.DropTable<PictureData>();
@@ -221,6 +227,7 @@ namespace Qualeria.MobileBackend.DAL
         {
             bool success = false;
             using (Connection.Lock())
+            lock (lockingobject)
             {
                 var query = "select count(name) from sqlite_master where type = 'table' and name = ?";
                 var count = Connection.ExecuteScalar<Int32>(query, typeof(T).Name);
