@@ -44,6 +44,13 @@ namespace Qualeria.MobileBackend.Tests
         }
 
         [Fact]
+        public void ALogonWithTheIdentityServerUnreachableIsALogonException()
+        {
+            TestHost.StartOnline().Dispose();
+            Assert.Throws<LogonException>(() => AutoFac.Resolve<ILogonServiceInternal>().Logon(TestLogon.User, TestLogon.Password));
+        }
+
+        [Fact]
         public void ReadsUserInfoAndRefusesTheLicence()
         {
             using (TestHost.StartOnline())

@@ -122,6 +122,12 @@ namespace Qualeria.MobileBackend.Services.Identity
                 }
                 throw new LogonException(ex.Message, ex.Status, null);
             }
+            catch (AggregateException ex)
+            {
+                // The blocking .Result wraps a failed connection, so it never arrives as a
+                // WebException.
+                throw new LogonException(ex.GetBaseException().Message, WebExceptionStatus.ConnectFailure, null);
+            }
         }
 
         public static T Deserialize<T>(HttpContent httpContent)
