@@ -165,6 +165,36 @@ namespace Qualeria.MobileBackend.Tests
             Assert.Equal("api/x?", AutoFac.Resolve<IUrlBuilder>().AddUrl("api/x").Build().BuildPersistenceString());
             Assert.ThrowsAny<System.Exception>(() => AutoFac.Resolve<IUrlBuilder>().AddUrl(" ").Build());
         }
+
+        [Fact]
+        public void ParameterValuesWithQuerySignsReachTheServerWhole()
+        {
+            TestHost.Start();
+            var url = AutoFac.Resolve<IUrlBuilder>().AddUrl("api/x").AddParameter("q", "a&b=c#d+e").Build();
+            Assert.Equal("http://host/api/x?q=a%26b%3Dc%23d%2Be", url.BuildUri(new System.Uri("http://host/")).AbsoluteUri);
+        }
+
+        [Fact]
+        public void AJustExpiredTokenNeedsRenewal()
+        {
+            Assert.True(new Model.Token { Retrieved = System.DateTime.Now.AddSeconds(-3630), ExpiresIn = 3600 }.NeedsToBeRenewed());
+            Assert.False(new Model.Token { Retrieved = System.DateTime.Now, ExpiresIn = 3600 }.NeedsToBeRenewed());
+        }
+
+        [Fact]
+        public void ACreatedOrNoContentAnswerIsASuccess()
+        {
+            Assert.Equal("made", new RestClient(null, null, null, new Answer(System.Net.HttpStatusCode.Created)).Post(new System.Uri("http://host/x"), "{}"));
+            Assert.Equal("", new RestClient(null, null, null, new Answer(System.Net.HttpStatusCode.NoContent)).Post(new System.Uri("http://host/x"), "{}"));
+        }
+    }
+
+    public class Answer : System.Net.Http.HttpMessageHandler
+    {
+        private readonly System.Net.HttpStatusCode _status;
+        public Answer(System.Net.HttpStatusCode status) { _status = status; }
+        protected override System.Threading.Tasks.Task<System.Net.Http.HttpResponseMessage> SendAsync(System.Net.Http.HttpRequestMessage request, System.Threading.CancellationToken cancellationToken)
+            => System.Threading.Tasks.Task.FromResult(new System.Net.Http.HttpResponseMessage(_status) { Content = new System.Net.Http.StringContent(_status == System.Net.HttpStatusCode.NoContent ? "" : "made") });
     }
 
     public enum Kinds { First, Second }

@@ -28,13 +28,13 @@ namespace Qualeria.MobileBackend.Model
         public int ExpiresIn { get; set; }
 
         /// <summary>
-        /// Renewal is due only 60 seconds after the expiry time, not before it. For example, if
-        /// ExpiresIn is 3600, renewal is due 3660 s after Retrieved.
+        /// Renewal is due 60 seconds before the expiry time. For example, if ExpiresIn is 3600,
+        /// renewal is due 3540 s after Retrieved.
         /// </summary>
         public bool NeedsToBeRenewed()
         {
             // Uses local time, so Retrieved must also be local time for the comparison to work.
-            return DateTime.Now > Retrieved.AddSeconds(ExpiresIn + 60); //60 sek buffer a.t.m
+            return DateTime.Now > Retrieved.AddSeconds(ExpiresIn - 60); //60 sek buffer a.t.m
         }
     }
 

@@ -206,9 +206,10 @@ namespace Qualeria.MobileBackend.Services
                 }
             }
 
-            // Even a successful status is rejected when the reason phrase is anything other than
-            // "OK", e.g. "Created" on a 201.
-            if (!string.IsNullOrWhiteSpace(httpResponseMessage.ReasonPhrase) &&
+            // A 200 is still rejected when its reason phrase is anything other than "OK"; other
+            // success codes, such as 201 or 204, pass.
+            if (httpResponseMessage.StatusCode == HttpStatusCode.OK &&
+                !string.IsNullOrWhiteSpace(httpResponseMessage.ReasonPhrase) &&
                 httpResponseMessage.ReasonPhrase != "OK")
             {
                 throw new NetworkException(string.Format("{0} : {1}", errorMessage,

@@ -101,9 +101,9 @@ namespace Qualeria.MobileBackend.Services
 
         public string BuildParameterUrl()
         {
-            // Only the whole query is escaped, so "&" or "=" inside a key or value is not escaped
-            // and will split the pair.
-            return Uri.EscapeUriString(string.Format("?{0}", string.Join("&", _parameters.Select(kvp => string.Format("{0}={1}", kvp.Key, kvp.Value)))));
+            // Each key and value is escaped on its own, so "&", "=", "#" or "+" inside one stays
+            // part of it.
+            return string.Format("?{0}", string.Join("&", _parameters.Select(kvp => string.Format("{0}={1}", Uri.EscapeDataString(kvp.Key), Uri.EscapeDataString(kvp.Value)))));
         }
 
         public string BuildPersistanceString()
