@@ -50,13 +50,10 @@ namespace Qualeria.MobileBackend.Services
             // later, on the missing entry.
             IsValidlanguageCode(languageCode);
 
-            // Adds an empty entry for an unknown key before throwing below, so NumberOfKeys counts
-            // it afterwards.
-            CreateDictionaryForKey(key);
+            // An unknown key throws below without adding an entry for it.
+            Dictionary<string, U> forKey;
 
-            var forKey = _localizedTexts[key];
-
-            if (forKey.ContainsKey(languageCode))
+            if (_localizedTexts.TryGetValue(key, out forKey) && forKey.ContainsKey(languageCode))
             {
                 forKey[languageCode] = value;
             }
