@@ -147,6 +147,16 @@ namespace FenbeRio.Tests
         }
 
         [Fact]
+        public void AContactThatFailedToSendIsNotMarkedAsSent()
+        {
+            SignedIn();
+            var contact = NewContact();
+            TestDevice.Backend.Dispose();
+            Assert.False(AutoFac.Resolve<ContactCommandService>().SaveContact(contact));
+            Assert.False(Db.Get<ContactDb>(x => x.Id == contact.Id).WasSendToCloud);
+        }
+
+        [Fact]
         public void ImportStoresTheSuppliersGroupsAndProducts()
         {
             SignedIn();

@@ -40,9 +40,9 @@ namespace FenbeRio.Contact.Commands
 					contact.IsUpdatableInCloud = wasSaveOnCompanyWithSuccess;
 				}
 
-				// The contact is marked as sent and stored even when the send returned false, so a
-				// failed contact will not be tried again here.
-				contact.WasSendToCloud = true;
+				// The contact is marked as sent only when the send succeeded, so a failed contact is
+				// tried again on the next save.
+				contact.WasSendToCloud = wasSaveOnCompanyWithSuccess;
 				_repositoryService.AddOrUpdate(contact);
 			}
 
