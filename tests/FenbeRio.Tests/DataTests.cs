@@ -14,6 +14,7 @@ using FenbeRio.DataModel;
 using FenbeRio.DbMigrations;
 using FenbeRio.Services;
 using FenbeRio.Supplier;
+using Qualeria.Domain.Commands;
 using Qualeria.MobileBackend;
 using Qualeria.MobileBackend.DAL;
 using Qualeria.MobileBackend.Services.Commands;
@@ -154,6 +155,19 @@ namespace FenbeRio.Tests
             TestDevice.Backend.Dispose();
             Assert.False(AutoFac.Resolve<ContactCommandService>().SaveContact(contact));
             Assert.False(Db.Get<ContactDb>(x => x.Id == contact.Id).WasSendToCloud);
+        }
+
+        private class FirstSendFails : ISyncCommandSender
+        {
+            private int _sent;
+            public bool Send(Command command) => _sent++ > 0;
+        }
+
+        [Fact]
+        public void AnUpdateWithAFailedCommandReportsTheFailure()
+        {
+            SignedIn();
+            Assert.False(new UpdateContactCommandService(new FirstSendFails(), Db).Save(NewContact()));
         }
 
         [Fact]

@@ -72,11 +72,11 @@ namespace FenbeRio.Contact.Commands
 			commands.Add(commandPreparer.CreateCommand("ZipCity", address.ZipCity, "", addressSuffix));
 
 			var wasSavedSuccesfull = true;
-			// Commands are sent in the order they were built. Each send overwrites the result of
-			// the one before, so the return value reflects only the last command.
+			// Commands are sent in the order they were built. Every command is sent, and the return
+			// value is false if any of them failed.
 			foreach (var command in commands)
 			{
-				wasSavedSuccesfull = _syncCommandSender.Send(command);
+				wasSavedSuccesfull &= _syncCommandSender.Send(command);
 			}
             
 			return wasSavedSuccesfull;
