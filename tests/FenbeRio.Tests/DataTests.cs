@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using System.Text.Json.Nodes;
 using System.Threading;
 using Autofac;
@@ -168,6 +170,25 @@ namespace FenbeRio.Tests
         {
             SignedIn();
             Assert.False(new UpdateContactCommandService(new FirstSendFails(), Db).Save(NewContact()));
+        }
+
+        private class CompanyServiceDown : IApiCompanyService
+        {
+            public List<Company.Company> GetCompanies() => throw new HttpRequestException("down");
+            public Company.Company GetCompanyItem() => throw new HttpRequestException("down");
+        }
+
+        [Fact]
+        public void AFailedCompanyFetchKeepsTheStoredCompany()
+        {
+            SignedIn();
+            // The start's refresh stores the company's address last.
+            for (var i = 0; i < 200 && !Db.Load<CompanyAddress>().Any(); i++) Thread.Sleep(50);
+            var builder = new ContainerBuilder();
+            builder.RegisterType<CompanyServiceDown>().As<IApiCompanyService>();
+            builder.Update(AutoFac.Container);
+            Assert.Throws<HttpRequestException>(() => AutoFac.Resolve<DbInit>().RefreshData());
+            Assert.Equal("Fjordbygg AS", Db.Load<Company.Company>().Single().CompanyName);
         }
 
         [Fact]

@@ -90,11 +90,11 @@ namespace FenbeRio.DbMigrations
 
             // Also Refresh company
             var apiCompanyService = Qualeria.MobileBackend.AutoFac.Container.Resolve<Company.IApiCompanyService>();
+            // The company is fetched before the table is cleared, so a failed call leaves the
+            // stored company in place.
+            var companyItem = apiCompanyService.GetCompanyItem();
             // First delete all companys
             _localDb.ClearTable<Company.Company>();
-            // The table is cleared before this call, so if the call throws, no company is stored
-            // locally.
-            var companyItem = apiCompanyService.GetCompanyItem();
             _repositoryService.AddOrUpdate(companyItem);
             // Also delete all defined companyAddresses
             _localDb.ClearTable<Company.CompanyAddress>();
