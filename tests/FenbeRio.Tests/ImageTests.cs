@@ -107,6 +107,15 @@ namespace FenbeRio.Tests
         }
 
         [Fact]
+        public void ImagesSavedWithoutANameGetIdsOfTheirOwn()
+        {
+            NewSurvey(images: false);
+            var survey = Db.Load<DataModel.Survey>().Single();
+            var service = new ImageService();
+            Assert.NotEqual(service.SaveImage(survey, false).ImageId, service.SaveImage(survey, false).ImageId);
+        }
+
+        [Fact]
         public void TheMenusTemplatePageSetsTheDefaultTemplate()
         {
             NewSurvey(images: false);

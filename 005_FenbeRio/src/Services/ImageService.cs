@@ -49,7 +49,7 @@ namespace FenbeRio.Services
                 
             }
 
-            Guid newImageName = imageName;
+            Guid newImageName = imageName == Guid.Empty ? Guid.NewGuid() : imageName;
             var dagsordenItem = new DrawingImage
             {
                 Id = newImageName,
