@@ -99,11 +99,12 @@ namespace FenbeRio.Services
 
                 // write to file
                 using (var writeStream = await file.OpenAsync(PCLStorage.FileAccess.ReadAndWrite))
+                using (var image = SKImage.FromBitmap(bitmap))
+                using (var data = image.Encode(SKEncodedImageFormat.Png, 95))
                 {
-                    // The whole bitmap is encoded as PNG and written to the existing or newly
-                    // created file.
-                    var image = SKImage.FromBitmap(bitmap);
-                    var data = image.Encode(SKEncodedImageFormat.Png, 95);
+                    // The whole bitmap is encoded as PNG and written over the existing or newly
+                    // created file, which is cut to the new length.
+                    writeStream.SetLength(0);
                     data.SaveTo(writeStream);
                 }
             }

@@ -101,6 +101,7 @@ namespace FenbeRio.Pages.Survey.Sections.Images
                     // The file is written first, then the database record is added for it, and
                     // only then does drawing open on that id.
                     await _imageService.SaveImageToFile(newImage, imageId, ImageFileTypeEnum.Original);
+                    newImage.Dispose();
                     _imageService.SaveImage(CurrentSurvey, false, imageId);
                     MessagingCenter.Send(this, "GoToImageDrawing", imageId);
                 });
