@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using System.Text.Json.Nodes;
 using System.Threading;
 using Autofac;
@@ -14,6 +16,7 @@ using FenbeRio.DataModel;
 using FenbeRio.DbMigrations;
 using FenbeRio.Services;
 using FenbeRio.Supplier;
+using Qualeria.Domain.Commands;
 using Qualeria.MobileBackend;
 using Qualeria.MobileBackend.DAL;
 using Qualeria.MobileBackend.Services.Commands;
@@ -144,6 +147,48 @@ namespace FenbeRio.Tests
             Assert.Contains("ChangeContactPersonZipCity4Command", types);
             var held = Assert.Single(AutoFac.Resolve<IContactRegisterService>().GetAllContacts().ContactPersons);
             Assert.Equal(("222", "Storgata"), (held.Phone, held.Address));
+        }
+
+        [Fact]
+        public void AContactThatFailedToSendIsNotMarkedAsSent()
+        {
+            SignedIn();
+            var contact = NewContact();
+            TestDevice.Backend.Dispose();
+            Assert.False(AutoFac.Resolve<ContactCommandService>().SaveContact(contact));
+            Assert.False(Db.Get<ContactDb>(x => x.Id == contact.Id).WasSendToCloud);
+        }
+
+        private class FirstSendFails : ISyncCommandSender
+        {
+            private int _sent;
+            public bool Send(Command command) => _sent++ > 0;
+        }
+
+        [Fact]
+        public void AnUpdateWithAFailedCommandReportsTheFailure()
+        {
+            SignedIn();
+            Assert.False(new UpdateContactCommandService(new FirstSendFails(), Db).Save(NewContact()));
+        }
+
+        private class CompanyServiceDown : IApiCompanyService
+        {
+            public List<Company.Company> GetCompanies() => throw new HttpRequestException("down");
+            public Company.Company GetCompanyItem() => throw new HttpRequestException("down");
+        }
+
+        [Fact]
+        public void AFailedCompanyFetchKeepsTheStoredCompany()
+        {
+            SignedIn();
+            // The start's refresh stores the company's address last.
+            for (var i = 0; i < 200 && !Db.Load<CompanyAddress>().Any(); i++) Thread.Sleep(50);
+            var builder = new ContainerBuilder();
+            builder.RegisterType<CompanyServiceDown>().As<IApiCompanyService>();
+            builder.Update(AutoFac.Container);
+            Assert.Throws<HttpRequestException>(() => AutoFac.Resolve<DbInit>().RefreshData());
+            Assert.Equal("Fjordbygg AS", Db.Load<Company.Company>().Single().CompanyName);
         }
 
         [Fact]
