@@ -7,6 +7,7 @@ using FenbeRio.DataModel;
 using FenbeRio.Pages.Survey.Sections.Send;
 using Qualeria.MobileBackend;
 using Qualeria.MobileBackend.DAL;
+using Qualeria.MobileBackend.Services;
 using Xunit;
 
 namespace FenbeRio.Tests
@@ -145,6 +146,17 @@ namespace FenbeRio.Tests
             var drafts = Db.Load<SendEmailDb>();
             Assert.Equal(2, drafts.Select(d => d.SurveyId).Distinct().Count());
             Assert.Contains(drafts, d => d.Subject == "Nytt tak" && d.SendTo == "post@nordbygg.example");
+        }
+
+        [Fact]
+        public void TheSendPageOpensWhenNoUserProfileIsStored()
+        {
+            TestDevice.Start(backend: true, user: "anna", password: "anna-pass", deepLink: true);
+            TestDevice.Tap("Allow");
+            TestDevice.Tap("Add new");
+            AutoFac.Resolve<IApplicationPreferenceService>().WriteToSharedPreferences(ApplicationPreferencesKeys.USERINFO_KEY, "");
+            var screen = TestDevice.Tap("Send");
+            Assert.Contains("Entry \"Emne\": Oversending tilbud", screen);
         }
 
         [Fact]

@@ -163,7 +163,7 @@ namespace FenbeRio.Pages.Survey.Sections.Send
 				Subject = "Oversending tilbud vedrørende " + CurrentSurvey.SurveyAddress;
 				var user = _loggedOnUser.GetLastLoggedOnUser();
 
-				CopyTo = user.Email;   
+				CopyTo = user?.Email;   
 
             }                        
             
