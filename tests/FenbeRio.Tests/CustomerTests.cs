@@ -67,6 +67,26 @@ namespace FenbeRio.Tests
         }
 
         [Fact]
+        public void PickingACompanyAfterAPersonKeepsNoneOfThePersonsNamesOrAddress()
+        {
+            NewSurveyCustomer();
+            var company = Guid.NewGuid();
+            var sender = AutoFac.Resolve<ISyncCommandSender>();
+            Assert.True(sender.Send(new CreateContactPersonWithAllFieldsCommand { Id = Guid.NewGuid(), FirstName = "Kari", LastName = "Nordmann", Address1 = "Kaigata" }));
+            Assert.True(sender.Send(new CreateCompanyContactWithAllFieldsCommand { Id = company, Name = "Havbruk AS" }));
+            TestDevice.Tap("Velg kunde");
+            Assert.Contains("Entry \"Adresse\": Kaigata", TestDevice.Tap("Nordmann Kari"));
+            TestDevice.Tap("Velg kunde");
+            Assert.DoesNotContain("Kaigata", TestDevice.Tap("Havbruk AS"));
+            TestDevice.Type("Telefon", "55 11 22 33");
+            TestDevice.Tap("Survey");
+
+            var contact = Db.Get<ContactDb>(x => x.Id == company);
+            Assert.Equal(("55 11 22 33", null, null), (contact.Phone, contact.FirstName, contact.LastName));
+            Assert.Equal("", Db.Load<AddressDb>(x => x.ContactId == company).Single().Address);
+        }
+
+        [Fact]
         public void NewCompanyCustomerIsStoredForUpload()
         {
             NewCompanyCustomer();

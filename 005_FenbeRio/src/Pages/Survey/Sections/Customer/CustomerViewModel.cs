@@ -345,13 +345,16 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
                 {
                     HasNoContactAttached = false;
                     // Reset to person first. Only a company contact switches it back and fills
-                    // Name and OrganisationNo.
+                    // Name and OrganisationNo; it takes its own first and last name too, as
+                    // SaveContact writes them for a company as well.
                     IsCompany = false;
                     if (contact.ContactType == ContactType.Company)
                     {
                         IsCompany = true;
                         Name = contact.Name;
                         OrganisationNo = contact.OrganizationNumber;
+                        FirstName = contact.FirstName;
+                        LastName = contact.LastName;
                     }
                     else
                     {
@@ -360,7 +363,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
                     }
 
                     // Only the post address is shown. If the contact has none, the address fields
-                    // keep their previous values.
+                    // are emptied, so a previous contact's address is not saved as this one's.
                     var address = _repositoryService.Load<AddressDb>(x => x.ContactId == contactId).FirstOrDefault(x => x.AddressType == AddressType.PostAddress);
                     if (address != null)
                     {
@@ -369,6 +372,14 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
                         ZipCity = address.ZipCity;
                         ZipCode = address.ZipCode;
                         Municipality = address.Municipality;
+                    }
+                    else
+                    {
+                        Address = "";
+                        BuildingNo = "";
+                        ZipCity = "";
+                        ZipCode = "";
+                        Municipality = "";
                     }
 
                     Email = contact.Email;
