@@ -43,10 +43,10 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => name;
             set
             {
-                // Comparison ignores case, so changing only the case (say "oslo" to "Oslo") is
-                // neither stored nor marks the view model as changed. The other text setters
-                // follow the same rule.
-                if (string.Equals(name, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                // Comparison is exact, so changing only the case (say "oslo" to "Oslo") is stored
+                // and marks the view model as changed. The other text setters follow the same
+                // rule.
+                if (string.Equals(name, value, StringComparison.Ordinal)) return;
                 name = value;
                 IsChanged = true;
                 OnPropertyChanged("Name");
@@ -58,7 +58,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => firstName;
             set
             {
-                if (string.Equals(firstName, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(firstName, value, StringComparison.Ordinal)) return;
                 firstName = value;
                 IsChanged = true;
                 OnPropertyChanged("FirstName");
@@ -70,7 +70,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => lastName;
             set
             {
-                if (string.Equals(lastName, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(lastName, value, StringComparison.Ordinal)) return;
                 lastName = value;
                 IsChanged = true;
                 OnPropertyChanged("LastName");
@@ -82,7 +82,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => email;
             set
             {
-                if (string.Equals(email, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(email, value, StringComparison.Ordinal)) return;
                 email = value;
                 IsChanged = true;
                 // HasEmail depends on Email, so bindings on it are refreshed on every real change
@@ -97,7 +97,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => phone;
             set
             {
-                if (string.Equals(phone, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(phone, value, StringComparison.Ordinal)) return;
                 phone = value;
                 IsChanged = true;
                 OnPropertyChanged("HasPhone");
@@ -110,7 +110,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => mobilePhone;
             set
             {
-                if (string.Equals(mobilePhone, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(mobilePhone, value, StringComparison.Ordinal)) return;
                 mobilePhone = value;
                 IsChanged = true;
                 OnPropertyChanged("HasMobilePhone");
@@ -123,7 +123,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => organisationNo;
             set
             {
-                if (string.Equals(organisationNo, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(organisationNo, value, StringComparison.Ordinal)) return;
                 organisationNo = value;
                 IsChanged = true;
                 OnPropertyChanged("OrganisationNo");
@@ -135,7 +135,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => address;
             set
             {
-                if (string.Equals(address, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(address, value, StringComparison.Ordinal)) return;
                 address = value;
                 IsChanged = true;
                 OnPropertyChanged("HasAddress");
@@ -148,7 +148,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => buildingNo;
             set
             {
-                if (string.Equals(buildingNo, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(buildingNo, value, StringComparison.Ordinal)) return;
                 buildingNo = value;
                 IsChanged = true;
                 OnPropertyChanged("BuildingNo");
@@ -160,7 +160,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => zipCity;
             set
             {
-                if (string.Equals(zipCity, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(zipCity, value, StringComparison.Ordinal)) return;
                 zipCity = value;
                 IsChanged = true;
                 OnPropertyChanged("ZipCity");
@@ -172,7 +172,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => zipCode;
             set
             {
-                if (string.Equals(zipCode, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(zipCode, value, StringComparison.Ordinal)) return;
                 zipCode = value;
                 IsChanged = true;
                 OnPropertyChanged("ZipCode");
@@ -184,7 +184,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => municipality;
             set
             {
-                if (string.Equals(municipality, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(municipality, value, StringComparison.Ordinal)) return;
                 municipality = value;
                 IsChanged = true;
                 OnPropertyChanged("Municipality");
@@ -196,7 +196,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => country;
             set
             {
-                if (string.Equals(country, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(country, value, StringComparison.Ordinal)) return;
                 country = value;
                 IsChanged = true;
                 OnPropertyChanged("Country");
