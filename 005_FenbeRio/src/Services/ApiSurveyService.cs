@@ -159,7 +159,7 @@ namespace FenbeRio.Services
 		    try
 		    {
 		        sent = _syncCommandSender.Send(command);
-		        System.Threading.Tasks.Task.Delay(100);
+		        System.Threading.Tasks.Task.Delay(100).Wait();
 		    }
 		    catch (TokenExpiredException)
 		    {
