@@ -43,10 +43,10 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => name;
             set
             {
-                // Comparison ignores case, so changing only the case (say "oslo" to "Oslo") is
-                // neither stored nor marks the view model as changed. The other text setters
-                // follow the same rule.
-                if (string.Equals(name, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                // Comparison is exact, so changing only the case (say "oslo" to "Oslo") is stored
+                // and marks the view model as changed. The other text setters follow the same
+                // rule.
+                if (string.Equals(name, value, StringComparison.Ordinal)) return;
                 name = value;
                 IsChanged = true;
                 OnPropertyChanged("Name");
@@ -58,7 +58,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => firstName;
             set
             {
-                if (string.Equals(firstName, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(firstName, value, StringComparison.Ordinal)) return;
                 firstName = value;
                 IsChanged = true;
                 OnPropertyChanged("FirstName");
@@ -70,7 +70,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => lastName;
             set
             {
-                if (string.Equals(lastName, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(lastName, value, StringComparison.Ordinal)) return;
                 lastName = value;
                 IsChanged = true;
                 OnPropertyChanged("LastName");
@@ -82,7 +82,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => email;
             set
             {
-                if (string.Equals(email, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(email, value, StringComparison.Ordinal)) return;
                 email = value;
                 IsChanged = true;
                 // HasEmail depends on Email, so bindings on it are refreshed on every real change
@@ -97,7 +97,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => phone;
             set
             {
-                if (string.Equals(phone, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(phone, value, StringComparison.Ordinal)) return;
                 phone = value;
                 IsChanged = true;
                 OnPropertyChanged("HasPhone");
@@ -110,7 +110,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => mobilePhone;
             set
             {
-                if (string.Equals(mobilePhone, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(mobilePhone, value, StringComparison.Ordinal)) return;
                 mobilePhone = value;
                 IsChanged = true;
                 OnPropertyChanged("HasMobilePhone");
@@ -123,7 +123,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => organisationNo;
             set
             {
-                if (string.Equals(organisationNo, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(organisationNo, value, StringComparison.Ordinal)) return;
                 organisationNo = value;
                 IsChanged = true;
                 OnPropertyChanged("OrganisationNo");
@@ -135,7 +135,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => address;
             set
             {
-                if (string.Equals(address, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(address, value, StringComparison.Ordinal)) return;
                 address = value;
                 IsChanged = true;
                 OnPropertyChanged("HasAddress");
@@ -148,7 +148,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => buildingNo;
             set
             {
-                if (string.Equals(buildingNo, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(buildingNo, value, StringComparison.Ordinal)) return;
                 buildingNo = value;
                 IsChanged = true;
                 OnPropertyChanged("BuildingNo");
@@ -160,7 +160,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => zipCity;
             set
             {
-                if (string.Equals(zipCity, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(zipCity, value, StringComparison.Ordinal)) return;
                 zipCity = value;
                 IsChanged = true;
                 OnPropertyChanged("ZipCity");
@@ -172,7 +172,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => zipCode;
             set
             {
-                if (string.Equals(zipCode, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(zipCode, value, StringComparison.Ordinal)) return;
                 zipCode = value;
                 IsChanged = true;
                 OnPropertyChanged("ZipCode");
@@ -184,7 +184,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => municipality;
             set
             {
-                if (string.Equals(municipality, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(municipality, value, StringComparison.Ordinal)) return;
                 municipality = value;
                 IsChanged = true;
                 OnPropertyChanged("Municipality");
@@ -196,7 +196,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
             get => country;
             set
             {
-                if (string.Equals(country, value, StringComparison.CurrentCultureIgnoreCase)) return;
+                if (string.Equals(country, value, StringComparison.Ordinal)) return;
                 country = value;
                 IsChanged = true;
                 OnPropertyChanged("Country");
@@ -345,13 +345,16 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
                 {
                     HasNoContactAttached = false;
                     // Reset to person first. Only a company contact switches it back and fills
-                    // Name and OrganisationNo.
+                    // Name and OrganisationNo; it takes its own first and last name too, as
+                    // SaveContact writes them for a company as well.
                     IsCompany = false;
                     if (contact.ContactType == ContactType.Company)
                     {
                         IsCompany = true;
                         Name = contact.Name;
                         OrganisationNo = contact.OrganizationNumber;
+                        FirstName = contact.FirstName;
+                        LastName = contact.LastName;
                     }
                     else
                     {
@@ -360,7 +363,7 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
                     }
 
                     // Only the post address is shown. If the contact has none, the address fields
-                    // keep their previous values.
+                    // are emptied, so a previous contact's address is not saved as this one's.
                     var address = _repositoryService.Load<AddressDb>(x => x.ContactId == contactId).FirstOrDefault(x => x.AddressType == AddressType.PostAddress);
                     if (address != null)
                     {
@@ -369,6 +372,14 @@ namespace FenbeRio.Pages.Survey.Sections.Customer
                         ZipCity = address.ZipCity;
                         ZipCode = address.ZipCode;
                         Municipality = address.Municipality;
+                    }
+                    else
+                    {
+                        Address = "";
+                        BuildingNo = "";
+                        ZipCity = "";
+                        ZipCode = "";
+                        Municipality = "";
                     }
 
                     Email = contact.Email;
