@@ -100,6 +100,14 @@ namespace FenbeRio.Tests
         }
 
         [Fact]
+        public void AMailTheBackendFailsToSendIsReportedAsFailed()
+        {
+            SendPageOfNewSurvey(template: true);
+            File.WriteAllText(Path.Combine(TestDevice.Backend.DataFolder, "outbox"), "");
+            Assert.Contains("Afsendelse af mail fejlede!", TestDevice.Tap("Send mail"));
+        }
+
+        [Fact]
         public void AWrongAddressAnEmptyTemplateAndNoNetworkSendNothing()
         {
             SendPageOfNewSurvey();

@@ -270,7 +270,8 @@ namespace FenbeRio.Services
 
 		/// <summary>
 		/// Asks the backend to email the offer to the given and copied addresses, with the survey's
-		/// attached images. It always returns true once the post call returns.
+		/// attached images. It returns false when the backend fails the post, so the caller reports
+		/// the send as failed.
 		/// </summary>
 		public bool SendSurveyByEmail(string emailAddress, string copyTo, string subject, string body, Guid surveyId, Guid offerId, Guid fileNameId)
 		{
@@ -318,7 +319,14 @@ namespace FenbeRio.Services
 				.AddUrl("api/offer/SendOfferFromSurvey")
 				.Build();
 
-			_restClient.PostToBackend(url, ss, "Post failed");
+			try
+			{
+				_restClient.PostToBackend(url, ss, "Post failed");
+			}
+			catch (NetworkException)
+			{
+				return false;
+			}
 			return true;
 		}
 
