@@ -29,12 +29,12 @@ namespace FenbeRio.Tests
     {
         private static IRepositoryService Db => AutoFac.Resolve<IRepositoryService>();
 
-        /// <summary>The first start, signed in, after the refresh the app starts when online (countries come last).</summary>
+        /// <summary>The first start, signed in, after the refresh the app starts when online (the company's addresses come last).</summary>
         private static void SignedIn()
         {
             TestDevice.Start(backend: true, user: "anna", password: "anna-pass", deepLink: true);
             Assert.Contains("[MainActivity]", TestDevice.Tap("Allow"));
-            for (var i = 0; i < 200 && Db.Load<Country>().Count < 3; i++) Thread.Sleep(50);
+            for (var i = 0; i < 200 && !Db.Load<CompanyAddress>().Any(); i++) Thread.Sleep(50);
         }
 
         /// <summary>A new person with its post address, stored as the customer screen stores it.</summary>
@@ -182,8 +182,6 @@ namespace FenbeRio.Tests
         public void AFailedCompanyFetchKeepsTheStoredCompany()
         {
             SignedIn();
-            // The start's refresh stores the company's address last.
-            for (var i = 0; i < 200 && !Db.Load<CompanyAddress>().Any(); i++) Thread.Sleep(50);
             var builder = new ContainerBuilder();
             builder.RegisterType<CompanyServiceDown>().As<IApiCompanyService>();
             builder.Update(AutoFac.Container);
