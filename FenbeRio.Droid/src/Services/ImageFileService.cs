@@ -123,18 +123,16 @@ namespace FenbeRio.Droid.Services
         public bool IsImageExistsWithPath(string backgroundFileName, ImageFileTypeEnum folderType, out string path)
         {
             path = string.Empty;
-            // Holds the full file path despite its name. On a miss, the search falls back to the
-            // external Original folder.
-            var folderPath = Path.Combine(Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), folderType.ToString()), backgroundFileName + ".png");
-            var exists = File.Exists(folderPath);
+            // On a miss, the search falls back to the external Original folder.
+            var filePath = Path.Combine(Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), folderType.ToString()), backgroundFileName + ".png");
+            var exists = File.Exists(filePath);
             if (exists)
             {
-                path = folderPath;
+                path = filePath;
                 return true;
             }
 
-            var imageExists = IsImageExistsWithPath(backgroundFileName, out path);
-            return imageExists;
+            return IsImageExistsWithPath(backgroundFileName, out path);
         }
 
         /// <summary>
@@ -145,12 +143,12 @@ namespace FenbeRio.Droid.Services
         {
             foreach (ImageFileTypeEnum imageType in System.Enum.GetValues(typeof(ImageFileTypeEnum)))
             {
-                var folderPath = Path.Combine(Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), imageType.ToString()), id + ".png");
-                if (File.Exists(folderPath))
+                var filePath = Path.Combine(Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), imageType.ToString()), id + ".png");
+                if (File.Exists(filePath))
                 {
                     try
                     {
-                        File.Delete(folderPath);
+                        File.Delete(filePath);
                     }
                     catch (System.Exception)
                     {
