@@ -37,7 +37,7 @@ namespace FenbeRio.Droid
                 var permissionIntent = new Intent(this, typeof(GrantPermissionsActivity));
                 StartActivityForResult(permissionIntent, PermissionRequestConst);
             }
-            else if (isFirstRun && (int)Android.OS.Build.VERSION.SdkInt < (int)BuildVersionCodes.M)
+            else if (isFirstRun && Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.M)
             {
                 ContinueLoading();
             }
