@@ -34,7 +34,7 @@ namespace Qualeria.MobileBackend.Services
         {
             // The helper returns true when the code is malformed, so a true result here means
             // reject.
-            if (IsValidlanguageCode(languageCode))
+            if (IsInvalidLanguageCode(languageCode))
             {
                 throw new Exception("languageCode must be 5 charachters. The two first are language the third is a dash (-) and the last two is the country");
             }
@@ -48,7 +48,7 @@ namespace Qualeria.MobileBackend.Services
         {
             // The result is discarded, so a malformed code is not rejected here and fails only
             // later, on the missing entry.
-            IsValidlanguageCode(languageCode);
+            IsInvalidLanguageCode(languageCode);
 
             // An unknown key throws below without adding an entry for it.
             Dictionary<string, U> forKey;
@@ -67,7 +67,7 @@ namespace Qualeria.MobileBackend.Services
         /// Returns true for a malformed code: length other than 5, or no dash at index 2. Throws on
         /// null.
         /// </summary>
-        private bool IsValidlanguageCode(string languageCode)
+        private bool IsInvalidLanguageCode(string languageCode)
         {
             return languageCode.Length != 5 || (languageCode.Substring(2, 1) != "-");
         }
