@@ -92,8 +92,7 @@ namespace Qualeria.MobileBackend.DAL
                     using (Connection.Lock())
                     lock (lockingobject)
                     {
-                        var result = f.Invoke();
-                        return result;
+                        return f.Invoke();
                     }
                 }
                 catch (Exception ex)

@@ -238,8 +238,7 @@ namespace Qualeria.MobileBackend.Services
                     // ToArray copies the whole buffer whatever Position is, so this reset has no
                     // effect on the result.
                     memParts.Position = 0;
-                    var bytes = memParts.ToArray();
-                    return bytes;
+                    return memParts.ToArray();
                 }
             }
         }

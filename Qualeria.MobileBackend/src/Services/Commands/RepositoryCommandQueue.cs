@@ -16,8 +16,7 @@ namespace Qualeria.MobileBackend.Services.Commands
 
         public List<CommandData> GetAllCommands()
         {
-            var all = _repositoryService.Load<CommandData>();
-            return all;
+            return _repositoryService.Load<CommandData>();
         }
 
         /// <summary>
