@@ -32,8 +32,6 @@ namespace Qualeria.MobileBackend.Services
         /// </summary>
         public void AddLocalizedText(T key, string languageCode, U value)
         {
-            // The helper returns true when the code is malformed, so a true result here means
-            // reject.
             if (IsInvalidLanguageCode(languageCode))
             {
                 throw new Exception("languageCode must be 5 charachters. The two first are language the third is a dash (-) and the last two is the country");
