@@ -168,15 +168,15 @@ namespace FenbeRio.Pages.Survey.Sections.CostLines
             RepositoryService.AddOrUpdate(newDtoRow);
 
             // Each new line gets one Calculated resource and one Labor resource.
-            var laborResource = new SurveyResource()
+            var calculatedResource = new SurveyResource()
             {
                 Id = Guid.NewGuid(),
                 CostlineId = newRow.Id,
                 ResourceType = (int)ResourceType.Calculated
             };
-            RepositoryService.AddOrUpdate(laborResource);
+            RepositoryService.AddOrUpdate(calculatedResource);
 
-            var resource = new SurveyResource()
+            var laborResource = new SurveyResource()
             {
                 Id = Guid.NewGuid(),
                 CostlineId = newRow.Id,
@@ -184,7 +184,7 @@ namespace FenbeRio.Pages.Survey.Sections.CostLines
                 Unit = TextResources.SalaryResourceType,
                 ResourceType = (int)ResourceType.Labor
             };
-            RepositoryService.AddOrUpdate(resource);
+            RepositoryService.AddOrUpdate(laborResource);
 
             // The new line has no price yet, so the total does not change and is not recalculated.
             CostLines.Insert(0, newRow);
