@@ -65,7 +65,7 @@ namespace FenbeRio.Pages.Survey.Sections.CostLines.PickProducts
             ProductsList.BeginRefresh();
             // Passes the picked item's Id directly and always restarts from the first page,
             // bypassing FilterSupplier.SelectedValue.
-            _viewModel.FilterData((Guid?)((BindablePickerViewModel)selectedItemChangedEventArgs.SelectedItem).Id, false);
+            _viewModel.FilterData(((BindablePickerViewModel)selectedItemChangedEventArgs.SelectedItem).Id, false);
             ProductsList.EndRefresh();
         }
 
