@@ -15,8 +15,7 @@ namespace Qualeria.DroidCommon.Services
 
         public void Refresh()
         {
-            // "connectivity" is the value of Context.ConnectivityService.
-            var connectivityManager = (ConnectivityManager)Application.Context.GetSystemService("connectivity");
+            var connectivityManager = (ConnectivityManager)Application.Context.GetSystemService(Context.ConnectivityService);
             var state = GetConnectivityState(connectivityManager);
 
             if (_connectivityState != state)
@@ -34,7 +33,7 @@ namespace Qualeria.DroidCommon.Services
         {
             get
             {
-                var connectivityManager = (ConnectivityManager)Application.Context.GetSystemService("connectivity");
+                var connectivityManager = (ConnectivityManager)Application.Context.GetSystemService(Context.ConnectivityService);
                 var state = GetConnectivityState(connectivityManager);
                 return state != ConnectivityState.None;
             }
@@ -52,7 +51,7 @@ namespace Qualeria.DroidCommon.Services
 
         public override void OnReceive(Context context, Intent intent)
         {
-            var connectivityManager = (ConnectivityManager)context.GetSystemService("connectivity");
+            var connectivityManager = (ConnectivityManager)context.GetSystemService(Context.ConnectivityService);
 
             var state = GetConnectivityState(connectivityManager);
             if (_connectivityState != state)
