@@ -19,7 +19,7 @@ namespace Qualeria.DroidCommon.Utils
         {
             if (string.IsNullOrWhiteSpace(path))
             {
-                activity.RunOnUiThread(() => Snackbar.Make(view, activity.Resources.GetString(Resource.String.attachment_cant_download), 0).Show());
+                activity.RunOnUiThread(() => Snackbar.Make(view, activity.Resources.GetString(Resource.String.attachment_cant_download), Snackbar.LengthLong).Show());
                 return;
             }
 
@@ -27,7 +27,7 @@ namespace Qualeria.DroidCommon.Utils
             if (!file.Exists())
             {
                 activity.RunOnUiThread(() =>
-                    Snackbar.Make(view, activity.Resources.GetString(Resource.String.attachment_cant_download), 0)
+                    Snackbar.Make(view, activity.Resources.GetString(Resource.String.attachment_cant_download), Snackbar.LengthLong)
                         .Show());
                 return;
             }
@@ -47,7 +47,7 @@ namespace Qualeria.DroidCommon.Utils
             if (intent.ResolveActivity(packageManager) == null)
             {
                 var message = "No viewer for attachments: " + type;
-                activity.RunOnUiThread(() => Snackbar.Make(view, message, 0).Show());
+                activity.RunOnUiThread(() => Snackbar.Make(view, message, Snackbar.LengthLong).Show());
                 return;
             }
 
