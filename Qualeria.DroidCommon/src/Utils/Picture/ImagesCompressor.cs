@@ -23,7 +23,7 @@ namespace Qualeria.DroidCommon.Utils.Picture
             ExifInterface ev;
             // From API 24, ExifInterface can read a stream, so content URIs work. Older versions
             // need a file path, so uri.Path is only usable for file URIs.
-            if ((int)Build.VERSION.SdkInt >= 24)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.N)
             {
                 using (var stream = activity.ContentResolver.OpenInputStream(uri))
                 {
