@@ -73,8 +73,7 @@ namespace Qualeria.DroidCommon.Utils
             string mimeTypeString;
             var mimeTypeDataBase = MimeTypeMap.Singleton;
             mimeTypeString = contentResolver.GetType(uri);
-            var extension = mimeTypeDataBase.GetExtensionFromMimeType(mimeTypeString);
-            return extension;
+            return mimeTypeDataBase.GetExtensionFromMimeType(mimeTypeString);
         }
     }
 }
