@@ -151,7 +151,7 @@ namespace FenbeRio.Services
 					DocumentHtml = template.Html
 				};
 			}
-			var ss = Newtonsoft.Json.JsonConvert.SerializeObject(command, Formatting.Indented);
+			var json = Newtonsoft.Json.JsonConvert.SerializeObject(command, Formatting.Indented);
 
 			// As in UploadSurveyAndOffer, a failed send reaches the caller, which then keeps the
 			// survey active.
@@ -238,7 +238,7 @@ namespace FenbeRio.Services
 				DocumentHtml = template.Html,
                 OfferId = (Guid) survey.ApiOfferId
 			};
-			var ss = Newtonsoft.Json.JsonConvert.SerializeObject(command);
+			var json = Newtonsoft.Json.JsonConvert.SerializeObject(command);
 
 			// A false result from the sender becomes a BusinessException, so callers never get an
 			// offer id for a failed upload.
@@ -262,7 +262,7 @@ namespace FenbeRio.Services
 				FileName = fileNameId.ToString() + ".pdf",
 			    Description = description
 			};
-			var ss = Newtonsoft.Json.JsonConvert.SerializeObject(command);
+			var json = Newtonsoft.Json.JsonConvert.SerializeObject(command);
 
 			var result = _syncCommandSender.Send(command);
 		    return result;
@@ -313,7 +313,7 @@ namespace FenbeRio.Services
 			};
 			// The body is converted to HTML line breaks after the request is built.
 			request.Body = request.Body.Replace(Environment.NewLine, "<br/>");
-			var ss = JsonConvert.SerializeObject(request);
+			var json = JsonConvert.SerializeObject(request);
 
 			var url = new UrlBuilder()
 				.AddUrl("api/offer/SendOfferFromSurvey")
@@ -321,7 +321,7 @@ namespace FenbeRio.Services
 
 			try
 			{
-				_restClient.PostToBackend(url, ss, "Post failed");
+				_restClient.PostToBackend(url, json, "Post failed");
 			}
 			catch (NetworkException)
 			{
