@@ -346,11 +346,11 @@ namespace FenbeRio.Services
 				// is skipped, so Pictures can be shorter than the image list. File names keep
 				// their position in the full list, so gaps can appear, e.g. Befaring_1 and
 				// Befaring_3.
-				var isMixed = _fileService.IsImageExistsWithPath(image.Id.ToString(), ImageFileTypeEnum.Mix, out path);
-				if (!isMixed)
-					isMixed = _fileService.IsImageExistsWithPath(image.Id.ToString(), ImageFileTypeEnum.Original, out path);
+				var hasImageFile = _fileService.IsImageExistsWithPath(image.Id.ToString(), ImageFileTypeEnum.Mix, out path);
+				if (!hasImageFile)
+					hasImageFile = _fileService.IsImageExistsWithPath(image.Id.ToString(), ImageFileTypeEnum.Original, out path);
 
-				if (isMixed)
+				if (hasImageFile)
 				{
 					var fileName = GetFileName(i + 1);
 					// A token is requested before each upload, not once per batch.
