@@ -13,8 +13,7 @@ namespace FenbeRio.Helpers
 
             // Quoted attribute values may contain '>' without ending the tag. Only these two
             // entities are replaced; all other entities stay encoded.
-            var result = Regex.Replace(text, @"(?></?\w+)(?>(?:[^>'""]+|'[^']*'|""[^""]*"")*)>", string.Empty).Replace("&nbsp;", " ").Replace("&#8203;", string.Empty);
-            return result;
+            return Regex.Replace(text, @"(?></?\w+)(?>(?:[^>'""]+|'[^']*'|""[^""]*"")*)>", string.Empty).Replace("&nbsp;", " ").Replace("&#8203;", string.Empty);
         }
     }
 }

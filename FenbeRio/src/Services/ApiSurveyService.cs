@@ -54,8 +54,7 @@ namespace FenbeRio.Services
 
 	    public List<Survey> GetAllSurveys()
 	    {
-	        var surveys = new List<Survey>();
-	        return surveys;
+	        return new List<Survey>();
 	    }
 	    
 		/// <summary>
@@ -264,8 +263,7 @@ namespace FenbeRio.Services
 			};
 			var json = Newtonsoft.Json.JsonConvert.SerializeObject(command);
 
-			var result = _syncCommandSender.Send(command);
-		    return result;
+			return _syncCommandSender.Send(command);
 		}
 
 		/// <summary>
@@ -389,8 +387,7 @@ namespace FenbeRio.Services
 		/// </summary>
 		private static string GetFileName(int index)
 		{
-			var fileName = "Befaring_" + index + ".png";
-			return fileName;
+			return "Befaring_" + index + ".png";
 		}
 	}
 }

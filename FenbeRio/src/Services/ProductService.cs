@@ -67,9 +67,8 @@ namespace FenbeRio.Services
             var urlBuilder = new UrlBuilder();
             urlBuilder.AddUrl("api/query/SupplierService/GetAllSuppliersForCompany");
             var url = urlBuilder.Build();
-            var result = _queryService.GetFromBackend<List<SupplierItem>>(url);
 
-            return result;
+            return _queryService.GetFromBackend<List<SupplierItem>>(url);
         }
 
         public List<ProductItem> Get()
