@@ -72,44 +72,38 @@ namespace FenbeRio.Services
 
         public async Task SaveImageToFile(SKBitmap bitmap, Guid imageName, ImageFileTypeEnum imageFileType = ImageFileTypeEnum.Original)
         {
-            try
+            var filePath = _imageFileService.CombinePath(imageName.ToString(), imageFileType);
+
+            // retrieve the file
+            var file = await FileSystem.Current.GetFileFromPathAsync(filePath);
+
+            // does not exist
+            if (file == null)
             {
-                var filePath = _imageFileService.CombinePath(imageName.ToString(), imageFileType);
+                // The folder is everything before the last '/'. CombinePath must return a
+                // '/'-separated path; with no '/', LastIndexOf gives -1 and Substring throws.
+                var folderPath = filePath.Substring(0, filePath.LastIndexOf("/", StringComparison.Ordinal));
+                var folder = await FileSystem.Current.GetFolderFromPathAsync(folderPath);
 
-                // retrieve the file
-                var file = await FileSystem.Current.GetFileFromPathAsync(filePath);
-
-                // does not exist
-                if (file == null)
+                // create folder if doesn't exist
+                if (folder == null)
                 {
-                    // The folder is everything before the last '/'. CombinePath must return a
-                    // '/'-separated path; with no '/', LastIndexOf gives -1 and Substring throws.
-                    var folderPath = filePath.Substring(0, filePath.LastIndexOf("/", StringComparison.Ordinal));
-                    var folder = await FileSystem.Current.GetFolderFromPathAsync(folderPath);
-
-                    // create folder if doesn't exist
-                    if (folder == null)
-                    {
-                        folder = await FileSystem.Current.LocalStorage.CreateFolderAsync(folderPath, CreationCollisionOption.OpenIfExists);
-                    }
-
-                    // create file
-                    file = await folder.CreateFileAsync(imageName + ".png", CreationCollisionOption.ReplaceExisting);
+                    folder = await FileSystem.Current.LocalStorage.CreateFolderAsync(folderPath, CreationCollisionOption.OpenIfExists);
                 }
 
-                // write to file
-                using (var writeStream = await file.OpenAsync(PCLStorage.FileAccess.ReadAndWrite))
-                using (var image = SKImage.FromBitmap(bitmap))
-                using (var data = image.Encode(SKEncodedImageFormat.Png, 95))
-                {
-                    // The whole bitmap is encoded as PNG and written over the existing or newly
-                    // created file, which is cut to the new length.
-                    writeStream.SetLength(0);
-                    data.SaveTo(writeStream);
-                }
+                // create file
+                file = await folder.CreateFileAsync(imageName + ".png", CreationCollisionOption.ReplaceExisting);
             }
-            finally              
+
+            // write to file
+            using (var writeStream = await file.OpenAsync(PCLStorage.FileAccess.ReadAndWrite))
+            using (var image = SKImage.FromBitmap(bitmap))
+            using (var data = image.Encode(SKEncodedImageFormat.Png, 95))
             {
+                // The whole bitmap is encoded as PNG and written over the existing or newly
+                // created file, which is cut to the new length.
+                writeStream.SetLength(0);
+                data.SaveTo(writeStream);
             }
             
         }
