@@ -54,8 +54,7 @@ namespace FenbeRio.Services
 
 	    public List<Survey> GetAllSurveys()
 	    {
-	        var surveys = new List<Survey>();
-	        return surveys;
+	        return new List<Survey>();
 	    }
 	    
 		/// <summary>
@@ -151,7 +150,7 @@ namespace FenbeRio.Services
 					DocumentHtml = template.Html
 				};
 			}
-			var ss = Newtonsoft.Json.JsonConvert.SerializeObject(command, Formatting.Indented);
+			var json = Newtonsoft.Json.JsonConvert.SerializeObject(command, Formatting.Indented);
 
 			// As in UploadSurveyAndOffer, a failed send reaches the caller, which then keeps the
 			// survey active.
@@ -238,7 +237,7 @@ namespace FenbeRio.Services
 				DocumentHtml = template.Html,
                 OfferId = (Guid) survey.ApiOfferId
 			};
-			var ss = Newtonsoft.Json.JsonConvert.SerializeObject(command);
+			var json = Newtonsoft.Json.JsonConvert.SerializeObject(command);
 
 			// A false result from the sender becomes a BusinessException, so callers never get an
 			// offer id for a failed upload.
@@ -262,10 +261,9 @@ namespace FenbeRio.Services
 				FileName = fileNameId.ToString() + ".pdf",
 			    Description = description
 			};
-			var ss = Newtonsoft.Json.JsonConvert.SerializeObject(command);
+			var json = Newtonsoft.Json.JsonConvert.SerializeObject(command);
 
-			var result = _syncCommandSender.Send(command);
-		    return result;
+			return _syncCommandSender.Send(command);
 		}
 
 		/// <summary>
@@ -313,7 +311,7 @@ namespace FenbeRio.Services
 			};
 			// The body is converted to HTML line breaks after the request is built.
 			request.Body = request.Body.Replace(Environment.NewLine, "<br/>");
-			var ss = JsonConvert.SerializeObject(request);
+			var json = JsonConvert.SerializeObject(request);
 
 			var url = new UrlBuilder()
 				.AddUrl("api/offer/SendOfferFromSurvey")
@@ -321,7 +319,7 @@ namespace FenbeRio.Services
 
 			try
 			{
-				_restClient.PostToBackend(url, ss, "Post failed");
+				_restClient.PostToBackend(url, json, "Post failed");
 			}
 			catch (NetworkException)
 			{
@@ -346,11 +344,11 @@ namespace FenbeRio.Services
 				// is skipped, so Pictures can be shorter than the image list. File names keep
 				// their position in the full list, so gaps can appear, e.g. Befaring_1 and
 				// Befaring_3.
-				var isMixed = _fileService.IsImageExistsWithPath(image.Id.ToString(), ImageFileTypeEnum.Mix, out path);
-				if (!isMixed)
-					isMixed = _fileService.IsImageExistsWithPath(image.Id.ToString(), ImageFileTypeEnum.Original, out path);
+				var hasImageFile = _fileService.IsImageExistsWithPath(image.Id.ToString(), ImageFileTypeEnum.Mix, out path);
+				if (!hasImageFile)
+					hasImageFile = _fileService.IsImageExistsWithPath(image.Id.ToString(), ImageFileTypeEnum.Original, out path);
 
-				if (isMixed)
+				if (hasImageFile)
 				{
 					var fileName = GetFileName(i + 1);
 					// A token is requested before each upload, not once per batch.
@@ -389,8 +387,7 @@ namespace FenbeRio.Services
 		/// </summary>
 		private static string GetFileName(int index)
 		{
-			var fileName = "Befaring_" + index + ".png";
-			return fileName;
+			return "Befaring_" + index + ".png";
 		}
 	}
 }
